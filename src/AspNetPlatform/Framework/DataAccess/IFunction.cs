@@ -1,0 +1,7 @@
+namespace AspNetPlatform.Framework.DataAccess
+{
+	public interface IFunction
+	{
+		void Execute();
+	}
+}
