@@ -96,9 +96,9 @@ namespace Telnoto.iEQM.Framework
 		{			
 			get 
 			{ 
-				// The key carries the short date, so a new file starts each day; its form follows
-				// the machine's culture date format.
-				string strKey = "Error" + DateTime.Now.ToShortDateString(); 
+				// The key carries the date, so a new file starts each day; its form is fixed, since a
+				// culture's short date may hold '/', which no file name can.
+				string strKey = "Error" + DateTime.Now.ToString("yyyy-MM-dd"); 
 				return LogManager.GetLoger(strKey); 
 			}
 		}
@@ -107,7 +107,7 @@ namespace Telnoto.iEQM.Framework
 		{			
 			get 
 			{ 
-				string strKey = "Trans" + DateTime.Now.ToShortDateString(); 
+				string strKey = "Trans" + DateTime.Now.ToString("yyyy-MM-dd"); 
 				return LogManager.GetLoger(strKey); 
 			}
 		}
