@@ -341,6 +341,11 @@ namespace AspNetPlatform.Framework.WebUI
 					}
 				}
 			}
+			catch (System.Threading.ThreadAbortException)
+			{
+				// Response.End in DoUnauthorized: the page stops there, not at the login redirect.
+				throw;
+			}
 			catch (Exception)
 			{
 				DoUnauthenticated();

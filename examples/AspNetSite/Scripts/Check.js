@@ -1,0 +1,1 @@
+// PF_ReleaseCheckScriptUrl: loaded with the page's ReleaseCheckData() checks.

@@ -1,0 +1,1 @@
+// PF_PubRelease: runs after the page's form.
