@@ -15,7 +15,6 @@ namespace Framework
 
 	internal delegate void AsyncLoadSevice();
 
-	internal delegate void AsyncMethod(object sender, EventArgs e);
     
 	/// <summary>
 	/// 基本框架

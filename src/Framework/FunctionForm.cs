@@ -20,6 +20,7 @@ using System.Threading;
 using NG.Windows.Forms;
 using NG.Windows.Runtime;
 using NG.Log.Log4Net;
+using i6AppInfoEntity = SCM.DataEntity.Common.BPMAppInfoEntity;
 
 namespace Framework
 {
@@ -361,10 +362,9 @@ namespace Framework
 
                 XmlDocument itemsXml = new XmlDocument();
                 file = System.IO.Path.Combine(GetApplicationPathByCulture(), rootNode.ChildNodes[i].Attributes["file"].Value);
-                // An edition-specific file is tried first: with TradeEditType "A", "FUNC.XML"
-                // becomes "FUNCA.XML". The path is upper-cased first, so the ".XML" match ignores
-                // case.
-                string overrideFile = file.ToUpper().Replace(".XML", i6AppInfoEntity.TradeEditType + ".XML");
+                // An edition-specific file is tried first: with TradeEditType 1, "Func.xml"
+                // becomes "Func1.xml".
+                string overrideFile = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(file), System.IO.Path.GetFileNameWithoutExtension(file) + i6AppInfoEntity.TradeEditType + System.IO.Path.GetExtension(file));
                 if (System.IO.File.Exists(overrideFile))
                 {
                     file = overrideFile;

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Xml;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
-using i6.BusinessWinUI.Common;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTab;
 

@@ -13,11 +13,9 @@ using System.Threading;
 using System.Runtime.InteropServices;
 using Crownwood.DotNetMagic.Common;
 using Crownwood.DotNetMagic.Docking;
-using i6.BusinessProxy.Common;
 using i6.Web;
 using SCM.Common;
 using SCM.DataEntity.Common;
-using i6.BusinessWinUI.Common;
 using i6.Common.Proxy;
 using i6.Common.Util;
 using NG.Resources;
@@ -44,9 +42,9 @@ using Framework.Properties;
 using NG.Windows.Forms;
 
 using NG.Windows.Design;
-using NG.Forms.Docking;
 using DevExpress.Utils;
 using NG.Log.Log4Net;
+using i6AppInfoEntity = SCM.DataEntity.Common.BPMAppInfoEntity;
 
 namespace Framework
 {
@@ -639,7 +637,7 @@ namespace Framework
             m_t0.Text = rm.GetString("m_t0.Text");
             m_t1.Text = rm.GetString("m_t1.Text");
             
-            toolStripLabel1.Text = rm.GetString("toolStripLabel1.Text ");
+            toolStripLabel1.Text = rm.GetString("toolStripLabel1.Text");
             btnCancel.Text = rm.GetString("btnCancel.Text");
             btnClose.Text = rm.GetString("btnClose.Text");
             btnExit.Text = rm.GetString("btnExit.Text");
@@ -751,11 +749,13 @@ namespace Framework
         }
 
         /// <summary>
-        /// Creating a tab re-enables the close-all button, which CloseAllTab disables.
+        /// Creating a tab re-enables the close-all button, which CloseAllTab disables; the tab's
+        /// form (the sender) removes its tab when it closes.
         /// </summary>
         private void tabControlServiceGeneric_TabControlCreated(object sender, EventArgs e)
         {
             btnClose.Enabled = true;
+            ((Form)sender).FormClosed += new FormClosedEventHandler(frm_FormClosed);
         }
 
         /// <summary>

@@ -4,15 +4,14 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using i6.Common.Util;
-using NG.ViewControl.Base.PresentationModel.BaseAdapter;
 using NG.Windows.Forms.Controls;
 using NG.Windows.Manager;
-using NG.Windows.Runtime.PresentationModel.BaseAdapter;
 using NG.Windows.Interface;
 using System.IO;
 using NG.Windows.Forms;
 using NG.UP.Kernel.Client;
 using NG.Log.Log4Net;
+using i6AppInfoEntity = SCM.DataEntity.Common.BPMAppInfoEntity;
 
 namespace Framework
 {

@@ -52,6 +52,16 @@ namespace SCM.DataEntity.Common
         /// chosen.
         /// </summary>
         private static string _transentityCcode = string.Empty;//记录主体账簿编号
+        private static string _series = string.Empty;
+        private static int _tradeEditType = 0;
+        private static string _userHostName = string.Empty;
+        private static string _userHostAddress = string.Empty;
+        private static string _physicalApplicationPath = string.Empty;
+        private static string _applicationPath = string.Empty;
+        private static int _qtyPrecision = 0;
+        private static int _prcPrecision = 0;
+        private static int _listPageSize = 0;
+        private static int _reportPageSize = 0;
         #region 公开的静态属性
         /// <summary>
         /// 认证ID
@@ -288,6 +298,86 @@ namespace SCM.DataEntity.Common
         {
             get { return _transentityCcode; }
             set { _transentityCcode = value; }
+        }
+        /// <summary>
+        /// 产品系列
+        /// </summary>
+        public static string Series
+        {
+            get { return _series; }
+            set { _series = value; }
+        }
+        /// <summary>
+        /// 行业版本
+        /// </summary>
+        public static int TradeEditType
+        {
+            get { return _tradeEditType; }
+            set { _tradeEditType = value; }
+        }
+        /// <summary>
+        /// 客户端机器名
+        /// </summary>
+        public static string UserHostName
+        {
+            get { return _userHostName; }
+            set { _userHostName = value; }
+        }
+        /// <summary>
+        /// 客户端地址
+        /// </summary>
+        public static string UserHostAddress
+        {
+            get { return _userHostAddress; }
+            set { _userHostAddress = value; }
+        }
+        /// <summary>
+        /// Web应用物理路径
+        /// </summary>
+        public static string PhysicalApplicationPath
+        {
+            get { return _physicalApplicationPath; }
+            set { _physicalApplicationPath = value; }
+        }
+        /// <summary>
+        /// Web应用虚拟路径
+        /// </summary>
+        public static string ApplicationPath
+        {
+            get { return _applicationPath; }
+            set { _applicationPath = value; }
+        }
+        /// <summary>
+        /// 数量精度
+        /// </summary>
+        public static int QtyPrecision
+        {
+            get { return _qtyPrecision; }
+            set { _qtyPrecision = value; }
+        }
+        /// <summary>
+        /// 单价精度
+        /// </summary>
+        public static int PrcPrecision
+        {
+            get { return _prcPrecision; }
+            set { _prcPrecision = value; }
+        }
+        /// <summary>
+        /// 列表每页行数
+        /// </summary>
+        public static int ListPageSize
+        {
+            get { return _listPageSize; }
+            set { _listPageSize = value; }
+        }
+        /// <summary>
+        /// 报表每页行数
+        /// </summary>
+        public static int ReportPageSize
+        {
+            get { return _reportPageSize; }
+            set { _reportPageSize = value; }
         }
         #endregion
 
