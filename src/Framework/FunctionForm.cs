@@ -88,6 +88,9 @@ namespace Framework
         /// </summary>
         private void FunctionForm_Load(object sender, EventArgs e)
         {
+            // Mono raises Load again whenever the window is recreated (as when the main window
+            // hides and shows); the navigator is loaded once.
+            if (isFunctionLoaded) return;
             logger.Info("FunctionForm Load Start");
 
             functionFile = "Function" + i6AppInfoEntity.Product + i6AppInfoEntity.Series +".xml";

@@ -476,7 +476,7 @@ namespace Framework
         /// <summary>
         /// commandParm has the form "product:itemId[:ref]". For example, "i6p:1001" gives product
         /// "i6p" and item "1001", and the item is then looked up by ID in the navigator. With fewer
-        /// than two parts a message is shown, but the method still goes on to index s[0] and s[1].
+        /// than two parts only a message is shown.
         /// </summary>
         public void OpenFuncForm(String commandParm)
         {
@@ -490,6 +490,7 @@ namespace Framework
             {
 
                 MessageBoxService.Show("Command Parameter Erroer! Current command parameter:" + commandParm);
+                return;
             }
             string i6p = s[0];
             string sRef = null;
