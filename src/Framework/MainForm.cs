@@ -913,6 +913,7 @@ namespace Framework
 
             CloseAllTab();
 
+            IsCloseCheck = false;
             Application.Exit();
         }
 
