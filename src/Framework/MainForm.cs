@@ -348,6 +348,8 @@ namespace Framework
             // 
             this.tbSearch.Name = "tbSearch";
             resources.ApplyResources(this.tbSearch, "tbSearch");
+            // Mono lays a ToolStripTextBox out at its TextBox's preferred width, 0 without a minimum.
+            this.tbSearch.TextBox.MinimumSize = (System.Drawing.Size)resources.GetObject("tbSearch.Size");
             // 
             // btnSearch
             // 

@@ -86,6 +86,8 @@ namespace DevExpress.XtraTab
 
         public void Remove(XtraTabPage page)
         {
+            // Mono's TabControl throws in OnEnter when a page that holds the focus is removed.
+            if (page.ContainsFocus) owner.Select();
             owner.BaseTabPages.Remove(page);
         }
 
@@ -209,7 +211,8 @@ namespace DevExpress.XtraTab
         {
             base.OnControlRemoved(e);
             if (e.Control == lastSelected) lastSelected = null;
-            if (lastSelected == null && SelectedTabPage != null) OnSelectedIndexChanged(EventArgs.Empty);
+            // Mono moves the selected index only after this, so it may still be past the last page.
+            if (lastSelected == null && SelectedIndex < TabCount && SelectedTabPage != null) OnSelectedIndexChanged(EventArgs.Empty);
         }
 
         private AppearanceObject HeaderAppearance(XtraTabPage page, int index)

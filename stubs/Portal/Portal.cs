@@ -3,7 +3,7 @@
 // WParam to end. Window messages don't cross processes under Mono, so this program runs the
 // client's own Main in its process and sends the messages to the receiver window there.
 // Usage: Portal.exe name=value ... (names: see Fields; command=main or product:itemId)
-// Each further line on standard input is sent as a new command ("main", "PM:1001", "EXIT").
+// Each further line on standard input is sent as a new command ("PM:1001", "EXIT").
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,6 +33,16 @@ namespace Portal
         public static void Main(string[] args)
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
+            if (AppDomain.CurrentDomain.IsDefaultAppDomain())
+            {
+                // The client reads its own settings (WinUI.exe.config), not the portal's: the portal
+                // runs again in an application domain configured with the client's file.
+                AppDomainSetup setup = new AppDomainSetup();
+                setup.ApplicationBase = dir;
+                setup.ConfigurationFile = Path.Combine(dir, "WinUI.exe.config");
+                AppDomain.CreateDomain("WinUI", null, setup).ExecuteAssembly(typeof(Program).Assembly.Location, args);
+                return;
+            }
             Environment.CurrentDirectory = dir;
             Assembly client = Assembly.LoadFrom(Path.Combine(dir, "WinUI.exe"));
             Thread ui = new Thread(delegate() { client.EntryPoint.Invoke(null, null); });

@@ -109,6 +109,11 @@ namespace WinUI.Tests
             client.Send("PM:1001");
             Assert.True(WaitUntil(() => SelectedTab() == "Orders"));
             Assert.Contains("AutoRun main=i6 product=PM", File.ReadAllText(AutoRunLog));
+            // The current tab closes while its form has the focus, and the item opens again.
+            Ui(() => { Main.mainTab.SelectedTab.Controls[0].Controls[0].Focus(); Call(Main, "m_f6_Click", null, EventArgs.Empty); });
+            Assert.Equal(0, Ui(() => Main.mainTab.TabPages.Count));
+            client.Send("PM:1001");
+            Assert.True(WaitUntil(() => SelectedTab() == "Orders"));
             Search("1006");
             Assert.True(WaitUntil(() => SelectedTab() == "Portal page"));
 
@@ -271,11 +276,16 @@ namespace WinUI.Tests
                 Form host = open();
                 Control home = host.Controls[0];
                 DevExpress.XtraBars.Docking.DockPanel panel = ((DevExpress.XtraBars.Docking.DockManager)Field(home, "dockManager")).Panels[0];
-                string text = panel.ID + " " + panel.Text + " " + ((XtraTabControl)Field(home, "tabControl")).TabPages[0].Text;
+                XtraTabControl tabs = (XtraTabControl)Field(home, "tabControl");
+                string text = panel.ID + " " + panel.Text + " " + tabs.TabPages[0].Text;
+                // The tab's close button, with the focus in its form.
+                tabs.TabPages[0].Controls[0].Controls[0].Focus();
+                Call(home, "tabControl_CloseButtonClick", null, EventArgs.Empty);
+                text += " " + tabs.TabPages.Count;
                 host.Dispose();
                 return text;
             });
-            Assert.Equal(saved + " Notes Orders", restored);
+            Assert.Equal(saved + " Notes Orders 0", restored);
         }
     }
 }
