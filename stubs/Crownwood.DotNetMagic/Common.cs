@@ -1,5 +1,5 @@
 // Stands in for Crownwood.DotNetMagic.Common: the visual style a docking manager is drawn in.
 namespace Crownwood.DotNetMagic.Common
 {
-    public enum VisualStyle { IDE2005, Office2003, Office2007Blue, Plain }
+    public enum VisualStyle { IDE2005 }
 }

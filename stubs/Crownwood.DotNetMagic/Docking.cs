@@ -12,7 +12,7 @@ using Crownwood.DotNetMagic.Common;
 
 namespace Crownwood.DotNetMagic.Docking
 {
-    public enum State { Floating, DockTop, DockBottom, DockLeft, DockRight }
+    public enum State { DockLeft }
 
     /// <summary>A control shown under a title by the docking manager.</summary>
     public class Content
@@ -72,10 +72,7 @@ namespace Crownwood.DotNetMagic.Docking
         public DockingManager(Control container, VisualStyle vs)
         {
             this.container = container;
-            Style = vs;
         }
-
-        public VisualStyle Style { get; private set; }
 
         /// <summary>The control that gives up room to the docked contents.</summary>
         public Control InnerControl { get; set; }
@@ -170,19 +167,11 @@ namespace Crownwood.DotNetMagic.Docking
             container.Controls.Add(host);
         }
 
-        /// <summary>Docks the host at the content's edge, behind the inner control, which fills what is left.</summary>
+        /// <summary>Docks the host at the left edge, behind the inner control, which fills what is left.</summary>
         private void Place(Content c)
         {
-            DockStyle dock;
-            switch (c.State)
-            {
-                case State.DockTop: dock = DockStyle.Top; break;
-                case State.DockBottom: dock = DockStyle.Bottom; break;
-                case State.DockRight: dock = DockStyle.Right; break;
-                default: dock = DockStyle.Left; break;
-            }
-            c.Host.Dock = dock;
-            c.Splitter.Dock = dock;
+            c.Host.Dock = DockStyle.Left;
+            c.Splitter.Dock = DockStyle.Left;
             c.Host.Size = c.DisplaySize;
             // Controls dock from the back of the z-order: the host first, then its splitter, then
             // the inner control in the space left.

@@ -13,7 +13,7 @@ using System.Xml;
 
 namespace DevExpress.XtraBars.Docking
 {
-    public enum DockingStyle { Float, Top, Bottom, Left, Right, Fill }
+    public enum DockingStyle { Left }
 
     public class DockPanelEventArgs : EventArgs
     {
@@ -77,22 +77,8 @@ namespace DevExpress.XtraBars.Docking
             set
             {
                 dock = value;
-                System.Windows.Forms.DockStyle d = ToDockStyle(value);
-                Dock = d;
-                Splitter.Dock = d == System.Windows.Forms.DockStyle.Fill ? System.Windows.Forms.DockStyle.None : d;
-                Splitter.Visible = Splitter.Dock != System.Windows.Forms.DockStyle.None;
-            }
-        }
-
-        private static System.Windows.Forms.DockStyle ToDockStyle(DockingStyle style)
-        {
-            switch (style)
-            {
-                case DockingStyle.Top: return System.Windows.Forms.DockStyle.Top;
-                case DockingStyle.Bottom: return System.Windows.Forms.DockStyle.Bottom;
-                case DockingStyle.Right: return System.Windows.Forms.DockStyle.Right;
-                case DockingStyle.Fill: return System.Windows.Forms.DockStyle.Fill;
-                default: return System.Windows.Forms.DockStyle.Left;
+                Dock = System.Windows.Forms.DockStyle.Left;
+                Splitter.Dock = System.Windows.Forms.DockStyle.Left;
             }
         }
 

@@ -13,20 +13,18 @@ using DevExpress.XtraEditors.Controls;
 
 namespace DevExpress.XtraTab
 {
-    public enum TabHeaderLocation { Top, Bottom, Left, Right }
+    public enum TabHeaderLocation { Top }
 
     [Flags]
-    public enum TabButtons { None = 0, Prev = 1, Next = 2, Close = 4, Default = 8 }
+    public enum TabButtons { Prev = 1, Next = 2, Close = 4, Default = 8 }
 
     public class TabPageChangedEventArgs : EventArgs
     {
-        public TabPageChangedEventArgs(XtraTabPage prevPage, XtraTabPage page)
+        public TabPageChangedEventArgs(XtraTabPage page)
         {
-            PrevPage = prevPage;
             Page = page;
         }
 
-        public XtraTabPage PrevPage { get; private set; }
         public XtraTabPage Page { get; private set; }
     }
 
@@ -197,7 +195,7 @@ namespace DevExpress.XtraTab
             lastSelected = SelectedTabPage;
             Invalidate();
             if (previous != lastSelected && SelectedPageChanged != null)
-                SelectedPageChanged(this, new TabPageChangedEventArgs(previous, lastSelected));
+                SelectedPageChanged(this, new TabPageChangedEventArgs(lastSelected));
         }
 
         protected override void OnControlAdded(ControlEventArgs e)
