@@ -81,4 +81,12 @@ namespace WinUIDemo
     {
         public Form CreateForm(ShowExtraManagerInfo showInfo) { return new NoteForm("Portal page"); }
     }
+
+    /// <summary>
+    /// A designer item: the navigator opens the "IndividualDesigner" manager's designer instead.
+    /// </summary>
+    public class DesignManager : IManagerBase, IIndividualDesigner
+    {
+        public Form CreateForm(ShowExtraManagerInfo showInfo) { return new IndividualDesigner.IndividualDesignerForm(); }
+    }
 }

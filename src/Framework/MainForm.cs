@@ -716,6 +716,7 @@ namespace Framework
             // interfaces.
             ServiceManager.AddService(typeof(IIndividualDesigner), individualDesignerService);
             ServiceManager.AddService(typeof(IFormDesigner), individualDesignerService);
+            ServiceManager.AddService(typeof(IndividualApplicationManager), new IndividualRegister());
 
             ServiceManager.AddService(typeof(IFormDesignLoaderServiceGeneric), formdesignloader);
             ServiceManager.AddService(typeof(IEventHandlerRegistrationService), harhdlerRegService);

@@ -69,7 +69,7 @@ namespace WinUI.Tests
         public void NavigatorKeepsWhatRightsAllowAndTakesTheEditionFile()
         {
             Assert.Equal("SCM,GUP,PM", Ui(() => string.Join(",", NavTabs.TabPages.Cast<XtraTabPage>().Select(p => p.Name))));
-            Assert.Equal("Sales(Orders,Stock),Tools(Calculator,Portal page)", Ui(() => Texts(Trees(Navigator)[0].Nodes)));
+            Assert.Equal("Sales(Orders,Stock),Tools(Calculator,Portal page,Form designer)", Ui(() => Texts(Trees(Navigator)[0].Nodes)));
             Assert.Equal("Projects", Ui(() => Texts(Trees(Navigator)[2].Nodes)));
 
             BPMAppInfoEntity.TradeEditType = 1;
@@ -229,18 +229,27 @@ namespace WinUI.Tests
         [Fact]
         public void DesignerUploadsAndRegisterDownloadsPersonalFiles()
         {
-            NG.Windows.Interface.IIndividualDesigner designer = (NG.Windows.Interface.IIndividualDesigner)ServiceManager.GetService(typeof(NG.Windows.Interface.IIndividualDesigner));
-            ((IndividualDesigner.IndividualDesignTimeService)designer).SaveDesign(new IndividualDesigner.LegacyFormDesignDocument("OrderForm", "<form />"));
-            Assert.True(File.Exists(Path.Combine(RuntimeData.Folder, "Individual", "admin", "OrderForm.xml")));
+            string server = Path.Combine(RuntimeData.Folder, "Individual");
+            File.WriteAllText(Path.Combine(server, "Common", "Menu.xml"), "<menu />");
+            File.Delete(Path.Combine(ManagerHelper.IndividualSettings.Directory, "admin", "OrderForm.xml"));
+            Search("1007");
+            Assert.True(WaitUntil(() => SelectedTab() == "Designer"));
+            Form designer = Ui(() => (Form)Main.mainTab.SelectedTab.Controls[0]);
+            ComboBox documents = (ComboBox)designer.Controls["cboDocument"];
+            Control xml = designer.Controls["txtXml"];
+            Func<string, string, string> save = (name, text) => Ui(() =>
+            {
+                documents.SelectedItem = name;
+                string shown = xml.Text;
+                xml.Text = text;
+                ((Button)designer.Controls["btnSave"]).PerformClick();
+                return shown;
+            });
 
-            Directory.CreateDirectory(Path.Combine(RuntimeData.Folder, "Individual", "Common"));
-            File.WriteAllText(Path.Combine(RuntimeData.Folder, "Individual", "Common", "Menu.xml"), "<menu />");
-            IndividualDesigner.IndividualApplicationManager register = (IndividualDesigner.IndividualApplicationManager)Activator.CreateInstance(typeof(BPM).Assembly.GetType("Framework.IndividualRegister"));
-            register.Open();
-            Assert.Equal("<menu />", register.Documents["Menu.xml"]);
-            register.Documents["Menu.xml"] = "<menu saved=\"1\" />";
-            register.Save();
-            Assert.Equal("<menu saved=\"1\" />", File.ReadAllText(Path.Combine(RuntimeData.Folder, "Individual", "Common", "Menu.xml")));
+            Assert.Contains("name=\"txtCode\"", save("OrderForm", "<form name=\"OrderForm\" />"));
+            Assert.Equal("<form name=\"OrderForm\" />", File.ReadAllText(Path.Combine(server, "admin", "OrderForm.xml")));
+            Assert.Equal("<menu />", save("Common/Menu.xml", "<menu saved=\"1\" />"));
+            Assert.Equal("<menu saved=\"1\" />", File.ReadAllText(Path.Combine(server, "Common", "Menu.xml")));
         }
 
         [Fact]
