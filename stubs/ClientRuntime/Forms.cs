@@ -42,24 +42,19 @@ namespace NG.Windows.Forms
 namespace NG.Windows.Forms.Controls
 {
     /// <summary>
-    /// The number masks controls show prices, quantities and money with (while editing and
-    /// without focus), and whether the day's working log starts at the end of last month.
+    /// The number masks the runtime's controls show prices, quantities and money with (while
+    /// editing and without focus), and whether the day's working log starts at the end of last
+    /// month. Those controls are not part of this stand-in, so nothing keeps the values.
     /// </summary>
     public static class ControlInfo
     {
-        public static bool IsWork { get; set; }
-        public static string PriceMask { get; private set; }
-        public static string QuantityMask { get; private set; }
-        public static string MoneyMask { get; private set; }
-        public static string PriceMaskNoFocus { get; private set; }
-        public static string QuantityMaskNoFocus { get; private set; }
-        public static string MoneyMaskNoFocus { get; private set; }
+        public static bool IsWork { set { } }
 
-        public static void SetPriceMask(string mask) { PriceMask = mask; }
-        public static void SetQuantityMask(string mask) { QuantityMask = mask; }
-        public static void SetMoneyMask(string mask) { MoneyMask = mask; }
-        public static void SetPriceMaskNoFocus(string mask) { PriceMaskNoFocus = mask; }
-        public static void SetQuantityMaskNoFocus(string mask) { QuantityMaskNoFocus = mask; }
-        public static void SetMoneyMaskNoFocus(string mask) { MoneyMaskNoFocus = mask; }
+        public static void SetPriceMask(string mask) { }
+        public static void SetQuantityMask(string mask) { }
+        public static void SetMoneyMask(string mask) { }
+        public static void SetPriceMaskNoFocus(string mask) { }
+        public static void SetQuantityMaskNoFocus(string mask) { }
+        public static void SetMoneyMaskNoFocus(string mask) { }
     }
 }

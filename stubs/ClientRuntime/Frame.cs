@@ -98,12 +98,10 @@ namespace NG.Windows.Frame
 
     public class WinFormFrameShortCutKeyService : IWinFormFrameShortCutKeyService
     {
-        private readonly Form mainForm;
         private readonly TabControl tabControl;
 
         public WinFormFrameShortCutKeyService(Form mainForm, TabControl tabControl)
         {
-            this.mainForm = mainForm;
             this.tabControl = tabControl;
         }
 

@@ -37,13 +37,11 @@ namespace NG.Windows.Interface
     /// </summary>
     public class ShowExtraManagerInfo
     {
-        private UIStateType uiState;
         private Dictionary<string, object> additionalInfo = new Dictionary<string, object>();
         private bool showInMainTabControl = true;
 
         public ShowExtraManagerInfo(UIStateType uiState)
         {
-            this.uiState = uiState;
         }
 
         /// <summary>
@@ -54,11 +52,6 @@ namespace NG.Windows.Interface
         {
             foreach (KeyValuePair<string, object> pair in info.AdditionalInfo) additionalInfo.Add(pair.Key, pair.Value);
             showInMainTabControl = info.ShowInMainTabControl;
-        }
-
-        public UIStateType UIState
-        {
-            get { return uiState; }
         }
 
         public Dictionary<string, object> AdditionalInfo

@@ -146,11 +146,8 @@ namespace NG.Windows.Runtime
 
     public class WinWebInteractingService : IWinWebInteractingService
     {
-        private readonly Form mainForm;
-
         public WinWebInteractingService(Form mainForm)
         {
-            this.mainForm = mainForm;
         }
     }
 

@@ -110,7 +110,7 @@ namespace WinUI.Tests
             Assert.True(WaitUntil(() => SelectedTab() == "Orders"));
             Assert.Contains("AutoRun main=i6 product=PM", File.ReadAllText(AutoRunLog));
             // The current tab closes while its form has the focus, and the item opens again.
-            Ui(() => { Main.mainTab.SelectedTab.Controls[0].Controls[0].Focus(); Call(Main, "m_f6_Click", null, EventArgs.Empty); });
+            Ui(() => { Main.mainTab.SelectedTab.Controls[0].Controls["txtCode"].Focus(); Call(Main, "m_f6_Click", null, EventArgs.Empty); });
             Assert.Equal(0, Ui(() => Main.mainTab.TabPages.Count));
             client.Send("PM:1001");
             Assert.True(WaitUntil(() => SelectedTab() == "Orders"));
@@ -288,7 +288,7 @@ namespace WinUI.Tests
                 XtraTabControl tabs = (XtraTabControl)Field(home, "tabControl");
                 string text = panel.ID + " " + panel.Text + " " + tabs.TabPages[0].Text;
                 // The tab's close button, with the focus in its form.
-                tabs.TabPages[0].Controls[0].Controls[0].Focus();
+                tabs.TabPages[0].Controls[0].Controls["txtCode"].Focus();
                 Call(home, "tabControl_CloseButtonClick", null, EventArgs.Empty);
                 text += " " + tabs.TabPages.Count;
                 host.Dispose();
