@@ -1066,6 +1066,8 @@ namespace Framework
             {
                 tabPages.Remove(tp.Tag.ToString());
             }
+            // Mono's TabControl throws in OnEnter when a page that holds the focus is removed.
+            if (tp.ContainsFocus) mainTab.Select();
 
             mainTab.TabPages.Remove(tp);
         }

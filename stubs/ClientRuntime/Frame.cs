@@ -70,9 +70,6 @@ namespace NG.Windows.Frame
             form.FormBorderStyle = FormBorderStyle.None;
             form.Dock = DockStyle.Fill;
             page.Controls.Add(form);
-            // Mono's TabControl throws in OnEnter when a page that holds the focus is removed, so
-            // the focus leaves the form's page before the window that owns the TabControl removes it.
-            form.FormClosed += delegate { if (page.ContainsFocus) tabControl.Select(); };
             tabControl.TabPages.Add(page);
             tabControl.SelectedTab = page;
             form.Show();
