@@ -115,10 +115,10 @@ namespace AspNetSite.Tests
 		[Fact]
 		public void LoadWithoutAProcedureFillsTheFieldsFromTheQueryString()
 		{
-			string page = LogIn("alice").Get("Item.aspx?Qty=2&Price=5");
+			string page = LogIn("alice").Get("Item.aspx?Name=Gear%27s&Qty=2&Price=5");
+			Assert.Equal("Gear&#39;s", Field(page, "Name"));
 			Assert.Equal("2", Field(page, "Qty"));
 			Assert.Equal("5", Field(page, "Price"));
-			Assert.Null(Field(page, "Name"));
 		}
 
 		[Fact]

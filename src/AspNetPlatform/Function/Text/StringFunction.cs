@@ -32,12 +32,17 @@ namespace AspNetPlatform.Function.Text
 		}
 
 		/// <summary>
-		/// Reverses StringEncode: each doubled quote becomes one.
+		/// Reverses StringEncode: a value enclosed in single quotes, as StringEncode's callers write it,
+		/// gives the text between them; in any value each doubled quote becomes one.
 		/// </summary>
 		/// <param name="text">text to decode</param>
 		/// <returns>the decoded text</returns>
 		public static string StringDecode(string text)
 		{
+			if (text.Length > 1 && text[0] == '\'' && text[text.Length - 1] == '\'')
+			{
+				text = text.Substring(1, text.Length - 2);
+			}
 			return text.Replace("''", "'");
 		}
 
