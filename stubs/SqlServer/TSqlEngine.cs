@@ -1,8 +1,8 @@
 // Stands in for SQL Server's query engine: runs the T-SQL that SqlClient callers send on SQLite
-// (Mono.Data.Sqlite). It maps the T-SQL forms in use to SQLite (types, IDENTITY, TOP, N'..', ISNULL,
-// GETDATE, LEN, SUBSTRING, STRING_AGG, SCOPE_IDENTITY), keeps stored procedures
-// (CREATE/ALTER PROCEDURE, EXEC by position or by name) and types each result column as SQL Server
-// would. Statements in a batch or a procedure body end with ';'; GO separates batches.
+// (Mono.Data.Sqlite). It maps the T-SQL forms in use to SQLite (types, IDENTITY, N'..', ISNULL,
+// STRING_AGG), keeps stored procedures (CREATE PROCEDURE, EXEC by position or by name) and types
+// each result column as SQL Server would. Statements in a batch or a procedure body end with ';';
+// GO separates batches.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -81,7 +81,7 @@ namespace SqlServer
 			{
 				foreach (string batch in Regex.Split(StripComments(text), @"^\s*GO\s*;?\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
 				{
-					if (Regex.IsMatch(batch, @"^\s*(CREATE|ALTER)\s+PROC(EDURE)?\b", RegexOptions.IgnoreCase))
+					if (Regex.IsMatch(batch, @"^\s*CREATE\s+PROC(EDURE)?\b", RegexOptions.IgnoreCase))
 					{
 						CreateProcedure(batch);
 						results.Add(new Result());
@@ -113,17 +113,6 @@ namespace SqlServer
 			{
 				Exec(s.Substring(keyword.Length), variables, results, ref errorProcedure);
 				errorProcedure = procedure;
-				return;
-			}
-			if ((keyword == "SET" && !Regex.IsMatch(s, @"^SET\s+@", RegexOptions.IgnoreCase)) || keyword == "USE")
-			{
-				return; // session options (SET NOCOUNT ON, ...) and USE have no effect here
-			}
-			Match drop = Regex.Match(s, @"^DROP\s+PROC(EDURE)?\s+(\S+)$", RegexOptions.IgnoreCase);
-			if (drop.Success)
-			{
-				Query("DELETE FROM sys_procedures WHERE name = @name", Args("@name", CleanName(drop.Groups[2].Value)));
-				results.Add(new Result());
 				return;
 			}
 			Result result = Query(Translate(s), variables);
@@ -222,7 +211,6 @@ namespace SqlServer
 				case "bigint": c.Type = ColumnType.BigInt; break;
 				case "bit": c.Type = ColumnType.Bit; break;
 				case "float": case "real": case "double": c.Type = ColumnType.Float; break;
-				case "money": case "smallmoney": c.Type = ColumnType.Decimal; c.Precision = 19; c.Scale = 4; break;
 				case "decimal": case "numeric":
 					c.Type = ColumnType.Decimal;
 					Match ps = Regex.Match(declared, @"\(\s*(\d+)\s*(,\s*(\d+)\s*)?\)");
@@ -230,7 +218,7 @@ namespace SqlServer
 					c.Scale = ps.Groups[3].Success ? byte.Parse(ps.Groups[3].Value) : (byte)0;
 					break;
 				case "datetime": case "smalldatetime": case "datetime2": case "date": c.Type = ColumnType.DateTime; break;
-				case "char": case "varchar": case "nchar": case "nvarchar": case "ntext": case "uniqueidentifier": c.Type = ColumnType.NVarChar; break;
+				case "char": case "varchar": case "nchar": case "nvarchar": case "ntext": c.Type = ColumnType.NVarChar; break;
 				default: c.Type = InferType(rows, index); break;
 			}
 			foreach (object[] row in rows)
@@ -306,27 +294,22 @@ namespace SqlServer
 
 		private void CreateProcedure(string batch)
 		{
-			Match m = Regex.Match(batch, @"^\s*(CREATE|ALTER)\s+PROC(EDURE)?\s+([\w\.\[\]]+)", RegexOptions.IgnoreCase);
-			string name = CleanName(m.Groups[3].Value);
-			bool exists = Query("SELECT name FROM sys_procedures WHERE name = @name", Args("@name", name)).Rows.Count > 0;
-			if (m.Groups[1].Value.ToUpperInvariant() == "CREATE" && exists)
+			Match m = Regex.Match(batch, @"^\s*CREATE\s+PROC(EDURE)?\s+([\w\.\[\]]+)", RegexOptions.IgnoreCase);
+			string name = CleanName(m.Groups[2].Value);
+			if (Query("SELECT name FROM sys_procedures WHERE name = @name", Args("@name", name)).Rows.Count > 0)
 			{
 				throw new SqlError(2714, "There is already an object named '" + name + "' in the database.");
 			}
-			if (m.Groups[1].Value.ToUpperInvariant() == "ALTER" && !exists)
-			{
-				throw new SqlError(208, "Invalid object name '" + name + "'.");
-			}
 			ParseProcedure(batch);
-			Query("INSERT OR REPLACE INTO sys_procedures (name, definition) VALUES (@name, @definition)", Args("@name", name, "@definition", batch.Trim()));
+			Query("INSERT INTO sys_procedures (name, definition) VALUES (@name, @definition)", Args("@name", name, "@definition", batch.Trim()));
 		}
 
-		// Splits "CREATE PROCEDURE name [(] @p type [= default] [OUTPUT], ... [)] AS body" into its
+		// Splits "CREATE PROCEDURE name [(] @p type [= default], ... [)] AS body" into its
 		// parameters and body statements.
 		private static List<Parameter> ParseProcedure(string definition, List<string> body = null)
 		{
-			Match m = Regex.Match(definition, @"^\s*(CREATE|ALTER)\s+PROC(EDURE)?\s+[\w\.\[\]]+(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-			string rest = m.Groups[3].Value;
+			Match m = Regex.Match(definition, @"^\s*CREATE\s+PROC(EDURE)?\s+[\w\.\[\]]+(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+			string rest = m.Groups[2].Value;
 			int asIndex = FindTopLevel(rest, @"\bAS\b");
 			if (asIndex < 0)
 			{
@@ -340,7 +323,7 @@ namespace SqlServer
 			List<Parameter> parameters = new List<Parameter>();
 			foreach (string part in Split(header, ','))
 			{
-				Match p = Regex.Match(part.Trim(), @"^@(\w+)\s+(.+?)(\s*=\s*(.+?))?(\s+(OUT|OUTPUT|READONLY))?$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+				Match p = Regex.Match(part.Trim(), @"^@(\w+)\s+(.+?)(\s*=\s*(.+?))?$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 				if (p.Success)
 				{
 					parameters.Add(new Parameter { Name = p.Groups[1].Value, Type = p.Groups[2].Value.Trim(), Default = p.Groups[3].Success ? p.Groups[4].Value : null });
@@ -399,7 +382,6 @@ namespace SqlServer
 				{
 					throw new SqlError(8144, "Procedure or function " + name + " has too many arguments specified.");
 				}
-				arg = Regex.Replace(arg.Trim(), @"\s+(OUT|OUTPUT)$", "", RegexOptions.IgnoreCase);
 				if (!arg.Equals("DEFAULT", StringComparison.OrdinalIgnoreCase))
 				{
 					values[target.Name] = ToParameterType(Literal(arg, variables), arg, target.Type);
@@ -471,7 +453,7 @@ namespace SqlServer
 					if (!(value is string) && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out d)) return (long)d;
 					if (baseType == "bit" && (text.Equals("true", StringComparison.OrdinalIgnoreCase) || text.Equals("false", StringComparison.OrdinalIgnoreCase))) return text.Length == 4 ? 1L : 0L;
 					throw new SqlError(8114, "Error converting data type varchar to " + baseType + ".");
-				case "decimal": case "numeric": case "money": case "smallmoney": case "float": case "real":
+				case "decimal": case "numeric": case "float": case "real":
 					double f;
 					if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
 					throw new SqlError(8114, "Error converting data type varchar to " + baseType + ".");
@@ -487,15 +469,11 @@ namespace SqlServer
 		private static string Translate(string statement)
 		{
 			bool createTable = Regex.IsMatch(statement, @"^CREATE\s+TABLE\b", RegexOptions.IgnoreCase);
-			string sql = MapCode(statement, code =>
+			return MapCode(statement, code =>
 			{
 				RegexOptions o = RegexOptions.IgnoreCase;
 				code = Regex.Replace(code, @"\bISNULL\s*\(", "IFNULL(", o);
-				code = Regex.Replace(code, @"\bLEN\s*\(", "length(", o);
-				code = Regex.Replace(code, @"\bSUBSTRING\s*\(", "substr(", o);
 				code = Regex.Replace(code, @"\bSTRING_AGG\s*\(", "group_concat(", o);
-				code = Regex.Replace(code, @"\bGETDATE\s*\(\s*\)", "datetime('now','localtime')", o);
-				code = Regex.Replace(code, @"\bSCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY\b", "last_insert_rowid()", o);
 				code = Regex.Replace(code, @"(\[dbo\]|\bdbo)\.", "", o);
 				if (createTable)
 				{
@@ -505,12 +483,6 @@ namespace SqlServer
 				}
 				return Regex.Replace(code, @"\(\s*max\s*\)", "", o);
 			});
-			Match top = Regex.Match(sql, @"^(SELECT\s+(DISTINCT\s+)?)TOP\s*\(?\s*(\d+)\s*\)?", RegexOptions.IgnoreCase);
-			if (top.Success)
-			{
-				sql = top.Groups[1].Value + sql.Substring(top.Length) + " LIMIT " + top.Groups[3].Value;
-			}
-			return sql;
 		}
 
 		private static string CleanName(string name)
@@ -553,31 +525,60 @@ namespace SqlServer
 		private static List<string> Split(string text, char separator)
 		{
 			List<string> parts = new List<string>();
-			int depth = 0, start = 0;
-			char quote = '\0';
-			for (int i = 0; i < text.Length; i++)
+			int start = 0;
+			Scan(text, (i, depth) =>
 			{
-				char ch = text[i];
-				if (quote != '\0')
-				{
-					if (ch == quote) quote = '\0';
-				}
-				else if (ch == '\'' || ch == '"') quote = ch;
-				else if (ch == '[') quote = ']';
-				else if (ch == '(') depth++;
-				else if (ch == ')') depth--;
-				else if (ch == separator && depth == 0)
+				if (text[i] == separator && depth == 0)
 				{
 					parts.Add(text.Substring(start, i - start));
 					start = i + 1;
 				}
-			}
+				return i;
+			});
 			parts.Add(text.Substring(start));
 			return parts;
 		}
 
 		// Index of the first match of pattern outside literals and parentheses, or -1.
 		private static int FindTopLevel(string text, string pattern)
+		{
+			int found = -1;
+			Scan(text, (i, depth) =>
+			{
+				if (depth == 0 && Regex.Match(text.Substring(i), "^" + pattern, RegexOptions.IgnoreCase).Success && (i == 0 || !char.IsLetterOrDigit(text[i - 1]) && text[i - 1] != '_' && text[i - 1] != '@'))
+				{
+					found = i;
+					return text.Length;
+				}
+				return i;
+			});
+			return found;
+		}
+
+		// Drops -- and /* */ comments outside literals; a block comment leaves a space.
+		private static string StripComments(string text)
+		{
+			StringBuilder sb = new StringBuilder();
+			int start = 0;
+			Scan(text, (i, depth) =>
+			{
+				bool line = string.CompareOrdinal(text, i, "--", 0, 2) == 0;
+				if (!line && string.CompareOrdinal(text, i, "/*", 0, 2) != 0)
+				{
+					return i;
+				}
+				int end = line ? text.IndexOf('\n', i) : text.IndexOf("*/", i + 2, StringComparison.Ordinal);
+				end = end < 0 ? text.Length : line ? end : end + 2;
+				sb.Append(text, start, i - start).Append(line ? "" : " ");
+				start = end;
+				return end - 1;
+			});
+			return sb.Append(text, start, text.Length - start).ToString();
+		}
+
+		// Hands code the index of each character outside literals and brackets, parentheses aside,
+		// with the parenthesis depth there; code returns the index of the last character it took.
+		private static void Scan(string text, Func<int, int, int> code)
 		{
 			int depth = 0;
 			char quote = '\0';
@@ -592,43 +593,8 @@ namespace SqlServer
 				else if (ch == '[') quote = ']';
 				else if (ch == '(') depth++;
 				else if (ch == ')') depth--;
-				else if (depth == 0 && Regex.Match(text.Substring(i), "^" + pattern, RegexOptions.IgnoreCase).Success && (i == 0 || !char.IsLetterOrDigit(text[i - 1]) && text[i - 1] != '_' && text[i - 1] != '@'))
-				{
-					return i;
-				}
+				else i = code(i, depth);
 			}
-			return -1;
-		}
-
-		private static string StripComments(string text)
-		{
-			StringBuilder sb = new StringBuilder();
-			char quote = '\0';
-			for (int i = 0; i < text.Length; i++)
-			{
-				char ch = text[i];
-				if (quote != '\0')
-				{
-					if (ch == quote) quote = '\0';
-				}
-				else if (ch == '\'' || ch == '"') quote = ch;
-				else if (ch == '[') quote = ']';
-				else if (ch == '-' && i + 1 < text.Length && text[i + 1] == '-')
-				{
-					while (i < text.Length && text[i] != '\n') i++;
-					sb.Append('\n');
-					continue;
-				}
-				else if (ch == '/' && i + 1 < text.Length && text[i + 1] == '*')
-				{
-					int end = text.IndexOf("*/", i + 2, StringComparison.Ordinal);
-					i = end < 0 ? text.Length : end + 1;
-					sb.Append(' ');
-					continue;
-				}
-				sb.Append(ch);
-			}
-			return sb.ToString();
 		}
 	}
 }
