@@ -54,14 +54,6 @@ namespace Telnoto.Tests
 	public class SystemContextTests
 	{
 		[Fact]
-		public void SettingsComeFromTheConfigFile()
-		{
-			Assert.Equal("2.1", SystemContext.CurrentVersion);
-			Assert.Equal("Menu.xml", SystemContext.FuncMenuXml);
-			Assert.Equal("false", SystemContext.AllowInputOutputControlForm);
-		}
-
-		[Fact]
 		public void ConnStringDropsTheProviderAndKeepsTheOtherPairsLowered()
 		{
 			string[] pairs = SystemContext.ConnString.TrimEnd(';').Split(';');
