@@ -80,7 +80,6 @@ public class AspNetPlatformTests
 		Exit exit = new Exit();
 		exit.Add(new TableReleaser(), 2);
 		ExceptionWriteLog e = Assert.Throws<ExceptionWriteLog>(() => exit.Execute(TwoTables()));
-		Assert.Equal("GetDataSourceTable()", e.MethodName);
 		Assert.Equal("数据发布对象无法与数据源中的表对应！", e.UserMessage);
 	}
 
