@@ -106,25 +106,19 @@ namespace Portal
 
         /// <summary>
         /// Sends the text as the portal does, one byte (in the encoding the client decodes with) per
-        /// WM_USER message and a zero to end, through Mono's in-process SendMessage. Mono's
-        /// SendMessage from another thread only queues the message, so it is called on the
+        /// WM_USER message and a zero to end, handed to the receiver's window procedure on the
         /// receiver's thread: like SendMessage on Windows, this returns once the client is done.
+        /// (Mono's own SendMessage may only queue a message, so a later one could overtake it.)
         /// </summary>
         public static void Send(Form receiver, string message)
         {
-            Assembly winForms = typeof(Control).Assembly;
-            Type xplatUI = winForms.GetType("System.Windows.Forms.XplatUI");
-            Type msg = winForms.GetType("System.Windows.Forms.Msg");
-            MethodInfo sendMessage = xplatUI.GetMethod("SendMessage", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic,
-                null, new Type[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null);
-            object wmUser = Enum.ToObject(msg, WM_USER);
+            MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
             receiver.Invoke(new MethodInvoker(delegate
             {
-                foreach (byte b in Encoding.Default.GetBytes(message))
+                foreach (byte b in Encoding.Default.GetBytes(message + "\0"))
                 {
-                    sendMessage.Invoke(null, new object[] { receiver.Handle, wmUser, (IntPtr)b, IntPtr.Zero });
+                    wndProc.Invoke(receiver, new object[] { Message.Create(receiver.Handle, WM_USER, (IntPtr)b, IntPtr.Zero) });
                 }
-                sendMessage.Invoke(null, new object[] { receiver.Handle, wmUser, IntPtr.Zero, IntPtr.Zero });
             }));
         }
     }
