@@ -834,6 +834,7 @@ namespace Framework
                             frm.Controls.Add(control);
                             frm.ShowDialog();
                         }
+                        frm.Dispose();
                     }
 
                     treeView.Focus();

@@ -858,7 +858,7 @@ namespace Framework
         private void frm_FormClosed(object sender, FormClosedEventArgs e)
         {
             RemoveTab();
-            System.Diagnostics.Process[] p = System.Diagnostics.Process.GetProcesses();
+            System.Diagnostics.Process[] p = System.Diagnostics.Process.GetProcessesByName("BPM");
             int x = 0;
 
             for (int i = 0; i < p.Length; i++)
@@ -1066,8 +1066,8 @@ namespace Framework
             {
                 tabPages.Remove(tp.Tag.ToString());
             }
-            // Mono's TabControl throws in OnEnter when a page that holds the focus is removed.
-            if (tp.ContainsFocus) mainTab.Select();
+            // Mono's TabControl throws in OnEnter when a page that holds the active control is removed.
+            if (tp.Contains(ActiveControl)) mainTab.Select();
 
             mainTab.TabPages.Remove(tp);
         }

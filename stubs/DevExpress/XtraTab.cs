@@ -84,8 +84,9 @@ namespace DevExpress.XtraTab
 
         public void Remove(XtraTabPage page)
         {
-            // Mono's TabControl throws in OnEnter when a page that holds the focus is removed.
-            if (page.ContainsFocus) owner.Select();
+            // Mono's TabControl throws in OnEnter when a page that holds the active control is removed.
+            IContainerControl container = owner.GetContainerControl();
+            if (container != null && page.Contains(container.ActiveControl)) owner.Select();
             owner.BaseTabPages.Remove(page);
         }
 

@@ -90,7 +90,8 @@ namespace Portal
         }
 
         /// <summary>
-        /// Waits until the client's hidden receiver window exists.
+        /// Waits until the client's hidden receiver window exists and the client's message loop runs
+        /// (the window is made inside MainForm's constructor, before the client is ready).
         /// </summary>
         public static Form WaitForReceiver()
         {
@@ -98,7 +99,12 @@ namespace Portal
             {
                 foreach (Form f in Application.OpenForms)
                 {
-                    if (f.Name == "MessageReceiveForm" && f.IsHandleCreated) return f;
+                    if (f.Name == "MessageReceiveForm" && f.IsHandleCreated)
+                    {
+                        // The forms may change while the client's thread answers: look again later.
+                        if ((bool)f.Invoke(new Func<bool>(() => Application.MessageLoop))) return f;
+                        break;
+                    }
                 }
                 Thread.Sleep(100);
             }

@@ -114,6 +114,21 @@ namespace WinUI.Tests
             Assert.Equal(0, Ui(() => Main.mainTab.TabPages.Count));
             client.Send("PM:1001");
             Assert.True(WaitUntil(() => SelectedTab() == "Orders"));
+            // A second Orders tab closes (its Close button) while another window has the focus and
+            // the main form's active control is still in its form, as after a dialog.
+            client.Send("PM:1001");
+            Assert.True(WaitUntil(() => Main.mainTab.TabPages.Count == 2));
+            Ui(() =>
+            {
+                Main.mainTab.SelectedTab.Controls[0].Controls["txtCode"].Focus();
+                using (Form dialog = new Form())
+                {
+                    dialog.Show();
+                    dialog.Focus();
+                    BPM.RemoveTab();
+                }
+            });
+            Assert.Equal(1, Ui(() => Main.mainTab.TabPages.Count));
             Search("1006");
             Assert.True(WaitUntil(() => SelectedTab() == "Portal page"));
 
@@ -128,10 +143,6 @@ namespace WinUI.Tests
             Form notes = WaitForm("Notes");
             Assert.True(Ui(() => notes.Modal));
             Ui(() => notes.Close());
-
-            Search("2001");
-            Assert.True(WaitUntil(() => Application.OpenForms.Cast<Form>().Any(f => f.Modal && f.Controls.Count > 0 && f.Controls[0].GetType().Name == "HomeForm")));
-            Ui(() => Application.OpenForms.Cast<Form>().First(f => f.Modal).Close());
 
             Search("1005");
             Assert.True(SpinUntil(() => CalcRunning()));
@@ -262,36 +273,43 @@ namespace WinUI.Tests
         {
             File.Delete(Path.Combine(Dir, "HomePartLayout.xml"));
             File.Delete(Path.Combine(Dir, "HomePartAndTab.xml"));
-            Type homeType = typeof(BPM).Assembly.GetType("Framework.HomeForm");
+            // The Home page item opens HomeForm in a dialog; closing the dialog saves its parts.
             Func<Form> open = () =>
             {
-                Form host = new Form();
-                host.Controls.Add((Control)Activator.CreateInstance(homeType));
-                host.Show();
-                return host;
+                Search("2001");
+                Form dialog = null;
+                Assert.True(WaitUntil(() => (dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Controls.Count > 0 && f.Controls[0].GetType().Name == "HomeForm")) != null));
+                return dialog;
             };
+            Form host = open();
             string saved = Ui(() =>
             {
-                Form host = open();
                 Control home = host.Controls[0];
                 Call(home, "barPart_ItemClick", null, new ItemClickEventArgs(new BarButtonItem { Tag = "Notes" }));
                 Call(home, "barTab_ItemClick", null, new ItemClickEventArgs(new BarButtonItem { Tag = "Orders" }));
                 string id = ((DevExpress.XtraBars.Docking.DockManager)Field(home, "dockManager")).Panels[0].ID.ToString();
-                host.Dispose();
+                host.Close();
                 return id;
             });
+            Assert.True(WaitUntil(() => host.IsDisposed));
+            host = open();
             string restored = Ui(() =>
             {
-                Form host = open();
                 Control home = host.Controls[0];
                 DevExpress.XtraBars.Docking.DockPanel panel = ((DevExpress.XtraBars.Docking.DockManager)Field(home, "dockManager")).Panels[0];
                 XtraTabControl tabs = (XtraTabControl)Field(home, "tabControl");
                 string text = panel.ID + " " + panel.Text + " " + tabs.TabPages[0].Text;
-                // The tab's close button, with the focus in its form.
+                // The tab's close button, with HomeForm's active control in the tab's form while
+                // another window has the focus, as after a dialog.
                 tabs.TabPages[0].Controls[0].Controls["txtCode"].Focus();
-                Call(home, "tabControl_CloseButtonClick", null, EventArgs.Empty);
+                using (Form dialog = new Form())
+                {
+                    dialog.Show();
+                    dialog.Focus();
+                    Call(home, "tabControl_CloseButtonClick", null, EventArgs.Empty);
+                }
                 text += " " + tabs.TabPages.Count;
-                host.Dispose();
+                host.Close();
                 return text;
             });
             Assert.Equal(saved + " Notes Orders 0", restored);
