@@ -54,11 +54,19 @@ namespace Telnoto.Tests
 	public class SystemContextTests
 	{
 		[Fact]
-		public void ConnStringDropsTheProviderAndKeepsTheOtherPairsLowered()
+		public void ConnStringDropsTheProviderAndLowersOnlyTheKeys()
 		{
 			string[] pairs = SystemContext.ConnString.TrimEnd(';').Split(';');
-			Array.Sort(pairs);
-			Assert.Equal(new[] { "database=eqm", "server=127.0.0.1", "user id=sa" }, pairs);
+			Array.Sort(pairs, StringComparer.Ordinal);
+			Assert.Equal(new[] { "database=EQM", "password=Pass", "server=127.0.0.1", "user id=sa" }, pairs);
+		}
+
+		[Fact]
+		public void CurrentVersionIsSavedToTheConfigurationFile()
+		{
+			SystemContext.CurrentVersion = "2.1";
+			var config = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None);
+			Assert.Equal("2.1", config.AppSettings.Settings["CurrentVersion"].Value);
 		}
 
 		[Fact]

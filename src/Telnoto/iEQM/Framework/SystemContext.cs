@@ -73,7 +73,13 @@ namespace Telnoto.iEQM.Framework
 
 			set
 			{
-				ConfigurationSettings.AppSettings.Set("CurrentVersion",value);
+				// The loaded settings are read-only, so the value is saved to the configuration file
+				// and the section read again.
+				Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+				config.AppSettings.Settings.Remove("CurrentVersion");
+				config.AppSettings.Settings.Add("CurrentVersion", value);
+				config.Save();
+				ConfigurationManager.RefreshSection("appSettings");
 			}
 		}
 
@@ -123,9 +129,8 @@ namespace Telnoto.iEQM.Framework
             if (m_htConnectionString.Count != 0)
                 return;
 
-            // The whole string is lowered, so keys and values, passwords included, lose their
-            // case.
-            string strWebConn = ConfigurationSettings.AppSettings.Get("ConnectionString").ToLower();
+            // Only the keys are lowered; values, passwords included, keep their case.
+            string strWebConn = ConfigurationSettings.AppSettings.Get("ConnectionString");
 
             //获取连字字符串的每一项
             string[] str1 = strWebConn.Split(new char[] { ';' });
@@ -135,10 +140,10 @@ namespace Telnoto.iEQM.Framework
                 if (item.Trim() == "")
                     continue;
 
-                // A value holding '=' is cut at its first '='; a duplicate key throws from Add.
-                string[] str2 = item.Trim().Split(new char[] { '=' });
+                // A value may hold '=', so only the first one splits; a duplicate key throws from Add.
+                string[] str2 = item.Trim().Split(new char[] { '=' }, 2);
 
-                m_htConnectionString.Add(str2[0].Trim(), str2[1].Trim());
+                m_htConnectionString.Add(str2[0].Trim().ToLower(), str2[1].Trim());
             }
 
             //删除Provider项－最后的连接字符串不需要该项了

@@ -90,11 +90,11 @@ namespace Syrevex.Shared.UI.WPF.Framework
 
         /// <summary>
         /// Selects the tab whose Tag is the same reference as the clicked item's Tag. Items without
-        /// a tab are ignored.
+        /// a tab, and buttons whose data context is no nav item (null), are ignored.
         /// </summary>
         private void navMgr_NavButtonClick(NavItem sender)
         {
-            if (_boundTabControl != null)
+            if (_boundTabControl != null && sender != null)
             {
                 if (_tabsMgr == null)
                     throw new Exception("The Tabs Manager must not be null");
