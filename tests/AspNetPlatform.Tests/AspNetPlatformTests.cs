@@ -1,12 +1,17 @@
+using System;
 using System.Collections.Specialized;
 using System.Configuration;
 using System.Data;
 using System.Linq;
+using System.IO;
 using System.Reflection;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using AspNetPlatform.Framework.DataAccess;
 using AspNetPlatform.Framework.Parse;
+using AspNetPlatform.Framework.Security;
+using AspNetPlatform.Framework.WebUI;
 using AspNetPlatform.Function.DatabaseAccess;
 using AspNetPlatform.Function.Exception;
 using Xunit;
@@ -19,6 +24,36 @@ public class AspNetPlatformTests
 		public DataTable Table = new DataTable("unset");
 		public void Release(DataTable dataSource) { Table = dataSource; }
 		public void Release() { Release(null); }
+	}
+
+	// Keeps the last startup script registered on it.
+	class ScriptPage : Page
+	{
+		public string Script;
+		[Obsolete] public override void RegisterStartupScript(string key, string script) { Script = script; }
+	}
+
+	class RightButton : ButtonBase
+	{
+		public override string Text { get; set; }
+		public bool Shown() { return ToBeShown(); }
+	}
+
+	// Saves two objects in the cookie and clears the first.
+	class CookiePage : Page
+	{
+		protected override void OnLoad(EventArgs e)
+		{
+			new Cookie(this).SaveObject("LastItem", 1);
+			new Cookie(this).SaveObject("Other", 2);
+			new Cookie(this).ClearObject("LastItem");
+		}
+	}
+
+	static string Tables(Exit exit, params TableReleaser[] releasers)
+	{
+		exit.Execute(TwoTables());
+		return string.Join(",", releasers.Select(r => r.Table == null ? "null" : r.Table.TableName));
 	}
 
 	static DataSet TwoTables()
@@ -81,6 +116,69 @@ public class AspNetPlatformTests
 		exit.Add(new TableReleaser(), 2);
 		ExceptionWriteLog e = Assert.Throws<ExceptionWriteLog>(() => exit.Execute(TwoTables()));
 		Assert.Equal("数据发布对象无法与数据源中的表对应！", e.UserMessage);
+	}
+
+	[Fact]
+	public void Exit_keeps_each_releasers_table_after_clear_insert_and_remove()
+	{
+		TableReleaser a = new TableReleaser(), b = new TableReleaser();
+		Exit exit = new Exit();
+		exit.Add(a, 0);
+		exit.Clear();
+		exit.Add(a, 1);
+		Assert.Equal("T1", Tables(exit, a));
+		exit.Insert(0, b, -1);
+		Assert.Equal("T1,null", Tables(exit, a, b));
+		exit.Remove(b);
+		Assert.Equal("T1", Tables(exit, a));
+	}
+
+	[Fact]
+	public void Function_with_only_an_exit_hands_it_an_empty_key_value_table()
+	{
+		TableReleaser releaser = new TableReleaser();
+		Exit exit = new Exit();
+		exit.Add(releaser);
+		new Function(exit).Execute();
+		Assert.Equal("Key", releaser.Table.Columns[0].ColumnName);
+		Assert.Equal(0, releaser.Table.Rows.Count);
+	}
+
+	[Fact]
+	public void ReleaseRedirect_adds_encoded_fields_to_the_addresss_query()
+	{
+		DataTable table = new DataTable();
+		table.Columns.Add("Name");
+		table.Rows.Add("Tom's & Co");
+		ScriptPage page = new ScriptPage();
+		new ReleaseRedirect(page, "Item.aspx?Mode=1", new DataSourceAnalyserRow()).Release(table);
+		Assert.Equal("<script language='javascript'>document.location.href = 'Item.aspx?Mode=1&Name=Tom%27s+%26+Co';</script>", page.Script);
+	}
+
+	[Fact]
+	public void FormulaAnalyser_takes_only_braced_names_as_fields()
+	{
+		string script = new FormulaAnalyser().AnalyserFormula("Formula", "Amount", "2*{Qty}");
+		Assert.Contains("if(IsNumber(document.all.Qty.value) == true)document.all.Amount.value = 2*parseFloat(document.all.Qty.value)", script);
+		Assert.DoesNotContain("for='2*'", script);
+	}
+
+	[Fact]
+	public void Button_with_a_FunctionID_hides_when_no_user_is_loaded()
+	{
+		PageBase page = new PageBase { NeedCheckIdentity = false };
+		RightButton button = new RightButton { FunctionID = "ITEM_DEL" };
+		page.Controls.Add(button);
+		Assert.False(button.Shown());
+	}
+
+	[Fact]
+	public void Cookie_ClearObject_removes_only_the_named_object()
+	{
+		HttpResponse response = new HttpResponse(new StringWriter());
+		new CookiePage().ProcessRequest(new HttpContext(new HttpRequest("", "http://localhost/", ""), response));
+		Assert.Null(response.Cookies["PF_Security"]["LastItem"]);
+		Assert.NotNull(response.Cookies["PF_Security"]["Other"]);
 	}
 
 	[Theory]

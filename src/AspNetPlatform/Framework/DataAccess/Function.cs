@@ -111,7 +111,7 @@ namespace AspNetPlatform.Framework.DataAccess
         
 		private DataSet TranslateEntranceToExit(IEntrance entrance)
 		{
-			CollectString col=new CollectString(", "," = ",entrance.GetParams());
+			CollectString col=new CollectString(", "," = ",entrance==null?"":entrance.GetParams());
 			System.Collections.Specialized.NameValueCollection coll=col.Collect();
 			string keyColumnName="Key";
 			string valueColumnName="Value";

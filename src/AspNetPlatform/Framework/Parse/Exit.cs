@@ -14,13 +14,13 @@ namespace AspNetPlatform.Framework.Parse
 	public class Exit : IExit
 	{
 		private ArrayList releasers;
-		private NameValueCollection dataSourceIndexs;
+		private ArrayList dataSourceIndexs;
 
 
 		public Exit()
 		{
 			releasers			= new ArrayList();
-			dataSourceIndexs	= new NameValueCollection();
+			dataSourceIndexs	= new ArrayList();
 		}
 
 		/// <summary>
@@ -93,8 +93,8 @@ namespace AspNetPlatform.Framework.Parse
 		public void Insert(int releaseIndex, IDataRelease releaser, int sourceIndex)
 		{
 			releasers.Insert(releaseIndex, releaser);
-			// The source index is stored as text under the position given at insert time.
-			dataSourceIndexs.Add(releaseIndex.ToString(), sourceIndex.ToString());
+			// The source index is kept at the releaser's position, so later entries shift with it.
+			dataSourceIndexs.Insert(releaseIndex, sourceIndex);
 		}
 
 		public void Insert(int releaseIndex, IDataRelease releaser)
@@ -108,6 +108,10 @@ namespace AspNetPlatform.Framework.Parse
 		/// <param name="releaser">需要被移除的数据发布者</param>
 		public void Remove(IDataRelease releaser)
 		{
+			if (releasers.Contains(releaser))
+			{
+				dataSourceIndexs.RemoveAt(releasers.IndexOf(releaser));
+			}
 			releasers.Remove(releaser);
 		}
 
@@ -117,19 +121,20 @@ namespace AspNetPlatform.Framework.Parse
 		public void Clear()
 		{
 			releasers.Clear();
+			dataSourceIndexs.Clear();
 		}
 
 		private DataTable GetDataSourceTable(DataSet dataSource, int releaserIndex)
 		{
 			try
 			{
-				int sourceIndex = Convert.ToInt32(dataSourceIndexs[releaserIndex.ToString()]);
+				int sourceIndex = Convert.ToInt32(dataSourceIndexs[releaserIndex]);
 				// -1 passes null for releasers that need no table.
 				if (sourceIndex == -1)
 				{
 					return null;
 				}
-				return dataSource.Tables[Convert.ToInt32(dataSourceIndexs[releaserIndex.ToString()])];
+				return dataSource.Tables[Convert.ToInt32(dataSourceIndexs[releaserIndex])];
 			}
 			catch (IndexOutOfRangeException e)
 			{

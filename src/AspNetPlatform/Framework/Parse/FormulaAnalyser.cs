@@ -25,7 +25,7 @@ namespace AspNetPlatform.Framework.Parse
 			
 			for(i=0;i<=formulaGet.Length-1;i++)
 			{
-				if(formulaGet[i].CompareTo("}")>0)
+				if(formulaGet[i].IndexOf("}")>0)
 				{
 					formulaSet=formulaGet[i].Split('}');
 					if(resultComputer=="")
@@ -49,7 +49,7 @@ namespace AspNetPlatform.Framework.Parse
 								formulaRun;
 			for(i=0;i<=formulaGet.Length-1;i++)
 			{
-				if(formulaGet[i].CompareTo("}")>0)
+				if(formulaGet[i].IndexOf("}")>0)
 				{
 					formulaSet=formulaGet[i].Split('}');
 

@@ -49,7 +49,7 @@ namespace  AspNetPlatform.Framework.Parse
 						{
 
 							string Check=hit.Attributes[ParseAttributes.Check].ToString();
-							string CheckDesc=hit.Attributes["CheckDesc"].ToString();
+							string CheckDesc=Convert.ToString(hit.Attributes["CheckDesc"]);
 
 							sbCheck.Append(WriteScript(Check,CheckDesc));
 
@@ -63,7 +63,7 @@ namespace  AspNetPlatform.Framework.Parse
 						{
 
 							string Check=hit.Attributes[ParseAttributes.Check].ToString();
-							string CheckDesc=hit.Attributes["CheckDesc"].ToString();
+							string CheckDesc=Convert.ToString(hit.Attributes["CheckDesc"]);
 
 							sbCheck.Append(WriteScript(Check,CheckDesc));
 
@@ -87,7 +87,7 @@ namespace  AspNetPlatform.Framework.Parse
 			string tmpCheck=check.Replace("{","parseFloat(document.all.").Replace("}",".value)").ToString();
 
 			string strAppend="";
-			strAppend="\r\n\t\t\t\tif(" + tmpCheck + ")\r\n\t\t\t\t{\r\n\t\t\t\t\talert('" + checkDesc + "');\r\n\t\t\t\t\treturn false;\r\n\t\t\t\t}\r\n\t\t\t";
+			strAppend="\r\n\t\t\t\tif(" + tmpCheck + ")\r\n\t\t\t\t{\r\n\t\t\t\t\talert('" + System.Web.HttpUtility.JavaScriptStringEncode(checkDesc) + "');\r\n\t\t\t\t\treturn false;\r\n\t\t\t\t}\r\n\t\t\t";
 
 			return strAppend.ToString();
 		}

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Collections.Specialized;
+using System.Web;
 using System.Web.UI;
 
 namespace AspNetPlatform.Framework.Parse
@@ -88,7 +89,7 @@ namespace AspNetPlatform.Framework.Parse
 			{
 				for(int i = 0 ; i <= nvc.Count - 1 ; i ++)
 				{
-					sb.Append("&" + nvc.Keys[i].ToString() + "=" + nvc[i].ToString());
+					sb.Append("&" + HttpUtility.UrlEncode(nvc.Keys[i]) + "=" + HttpUtility.UrlEncode(nvc[i]));
 				}
 				sb.Remove(0 , 1);
 			}
@@ -96,6 +97,10 @@ namespace AspNetPlatform.Framework.Parse
 			if(url.ToString().IndexOf("?") == -1)
 			{
 				url.Append("?");
+			}
+			else if(sb.Length > 0 && !url.ToString().EndsWith("?"))
+			{
+				url.Append("&");
 			}
 			url.Append(sb.ToString());
 

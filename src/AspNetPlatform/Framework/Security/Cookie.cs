@@ -68,8 +68,13 @@ namespace AspNetPlatform.Framework.Security
 		/// <returns>反序列化得到的对象</returns>
 		public object LoadObject(string objName)
 		{
-			// 从Cookie中取得保存的字符串
-			string str = targetPage.Request.Cookies[CookieName][objName];
+			// 从Cookie中取得保存的字符串，没有保存该对象时返回null
+			HttpCookie cookie = targetPage.Request.Cookies[CookieName];
+			string str = (cookie == null) ? null : cookie[objName];
+			if (str == null)
+			{
+				return null;
+			}
 
 			// 将字符串转换为byte[]并校验
 			byte[] result = MachineKey.Unprotect(StringFunction.HexStringToByteArray(str), CookiePurpose);
@@ -90,12 +95,12 @@ namespace AspNetPlatform.Framework.Security
 		}
 
 		/// <summary>
-		/// 从响应中移除指定名称的Cookie
+		/// 从响应的Cookie中移除指定名称的对象
 		/// </summary>
-		/// <param name="objName">要清除的Cookie的名称</param>
+		/// <param name="objName">要清除的对象的名称</param>
 		public void ClearObject(string objName)
 		{
-			targetPage.Response.Cookies.Remove(objName);
+			targetPage.Response.Cookies[CookieName].Values.Remove(objName);
 			
 		}
 	}

@@ -104,7 +104,7 @@ namespace AspNetPlatform.Framework.WebUI
 				return true;
 			}
 
-			if (FunctionID!=null&&FunctionID.Length!=0&&!page.UserPrincipal.IsAuthorized(FunctionID))
+			if (FunctionID!=null&&FunctionID.Length!=0&&(page.UserPrincipal==null||!page.UserPrincipal.IsAuthorized(FunctionID)))
 			{
 				return false;
 			}
