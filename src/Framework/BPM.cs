@@ -117,7 +117,7 @@ namespace Framework
 		/// </summary>
 		public static void ShowBox(string msg,string title,MessageBoxIcon icon)
 		{
-            MessageBoxService.Show(msg);
+            MessageBox.Show(msg, title, MessageBoxButtons.OK, icon);
 		}
 		/// <summary>
 		/// 显示一个带确定或取消的对话框
@@ -178,7 +178,10 @@ namespace Framework
                     }
                 }
 
-                Assembly assemblyType = Assembly.Load(dllName);
+                // Load throws when the name cannot be resolved; the file in the start-up folder is
+                // then tried.
+                Assembly assemblyType = null;
+                try { assemblyType = Assembly.Load(dllName); } catch (System.IO.FileNotFoundException) { }
 				if (assemblyType == null)
 				{
 					string fileName = System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, dllName + ".dll");
@@ -290,7 +293,7 @@ namespace Framework
 			{
 				XmlNode item = node.ChildNodes[i];
 				// Only the name attribute is used to find the control, and element names are
-				// ignored. Each saved name must still exist as a direct child control.
+				// ignored. A saved name that is empty or no longer a direct child control is skipped.
 				string controlName = item.Attributes["name"].Value;
                 if (item.Attributes["value"] != null)
                 {
@@ -299,7 +302,7 @@ namespace Framework
 
                     if (ctrl == null)
                     {
-                        form.Controls[controlName].Text = controlValue;
+                        if (form.Controls[controlName] != null) form.Controls[controlName].Text = controlValue;
 
                     }
                     else

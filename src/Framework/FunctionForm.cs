@@ -836,6 +836,11 @@ namespace Framework
                         }
                         frm.Dispose();
                     }
+                    else
+                    {
+                        // Any other show type places the form in a new tab of the main window.
+                        ((NG.Windows.Frame.IWinFormFrameTabControlServiceGeneric)ServiceManager.GetService(typeof(NG.Windows.Frame.IWinFormFrameTabControlServiceGeneric))).AddTab((Form)control, key);
+                    }
 
                     treeView.Focus();
                 }

@@ -107,13 +107,17 @@ namespace Framework
                 }
             }
 
-            Assembly assembly = Assembly.Load(dllname);
+            // Load and LoadFrom throw when the library is not found, so the message below is
+            // shown in place of an error.
+            Assembly assembly = null;
+            try { assembly = Assembly.Load(dllname); } catch (FileNotFoundException) { }
             if (assembly == null)
             {
                 string path1 = Path.Combine(Application.StartupPath, dllname + ".dll");
-                assembly = Assembly.LoadFrom(path1);
+                try { assembly = Assembly.LoadFrom(path1); } catch (FileNotFoundException) { }
                 if (assembly == null)
                 {
+                    dockManager.RemovePanel(dockPanel);
                     BPM.ShowError(path1 + " 装入失败");
                     return;
                 }
@@ -126,6 +130,12 @@ namespace Framework
             else
             {
                 oForm = assembly.CreateInstance(className, true, BindingFlags.Default, null, args, null, null) as Form;
+            }
+            if (oForm == null)
+            {
+                dockManager.RemovePanel(dockPanel);
+                BPM.ShowError(className + " 生成失败");
+                return;
             }
 
             oForm.TopLevel = false;
@@ -162,13 +172,15 @@ namespace Framework
                 }
             }
 
-            Assembly assembly = Assembly.Load(dllname);
+            Assembly assembly = null;
+            try { assembly = Assembly.Load(dllname); } catch (FileNotFoundException) { }
             if (assembly == null)
             {
                 string path1 = Path.Combine(Application.StartupPath, dllname + ".dll");
-                assembly = Assembly.LoadFrom(path1);
+                try { assembly = Assembly.LoadFrom(path1); } catch (FileNotFoundException) { }
                 if (assembly == null)
                 {
+                    tabControl.TabPages.Remove(tp);
                     BPM.ShowError(path1 + " 装入失败");
                     return;
                 }
@@ -181,6 +193,12 @@ namespace Framework
             else
             {
                 oForm = assembly.CreateInstance(className, true, BindingFlags.Default, null, args, null, null) as Form;
+            }
+            if (oForm == null)
+            {
+                tabControl.TabPages.Remove(tp);
+                BPM.ShowError(className + " 生成失败");
+                return;
             }
 
             oForm.TopLevel = false;
@@ -247,6 +265,8 @@ namespace Framework
                 string partName = con.Attributes["partname"].Value;
 
                 DockPanel dockPanel = dockManager.Panels[new Guid(partID)];
+                // A part that the saved layout does not hold gets a new panel.
+                if (dockPanel == null) dockPanel = dockManager.AddPanel(DockingStyle.Left);
                 dockPanel.Tag = partName;
 
                 XmlNode node = allPartNodes[partName];
@@ -267,11 +287,12 @@ namespace Framework
                     }
                 }
 
-                Assembly assembly = Assembly.Load(dllname);
+                Assembly assembly = null;
+                try { assembly = Assembly.Load(dllname); } catch (FileNotFoundException) { }
                 if (assembly == null)
                 {
                     string path1 = Path.Combine(Application.StartupPath, dllname + ".dll");
-                    assembly = Assembly.LoadFrom(path1);
+                    try { assembly = Assembly.LoadFrom(path1); } catch (FileNotFoundException) { }
                     if (assembly == null)
                     {
                         BPM.ShowError(path1 + " 装入失败");
@@ -323,11 +344,12 @@ namespace Framework
                     }
                 }
 
-                Assembly assembly = Assembly.Load(dllname);
+                Assembly assembly = null;
+                try { assembly = Assembly.Load(dllname); } catch (FileNotFoundException) { }
                 if (assembly == null)
                 {
                     string path1 = Path.Combine(Application.StartupPath, dllname + ".dll");
-                    assembly = Assembly.LoadFrom(path1);
+                    try { assembly = Assembly.LoadFrom(path1); } catch (FileNotFoundException) { }
                     if (assembly == null)
                     {
                         BPM.ShowError(path1 + " 装入失败");
@@ -407,7 +429,9 @@ namespace Framework
             if (tabControl.SelectedTabPage == null)
                 return;
 
-            tabControl.TabPages.Remove(tabControl.SelectedTabPage);
+            XtraTabPage page = tabControl.SelectedTabPage;
+            tabControl.TabPages.Remove(page);
+            page.Dispose();
         }
 
 
@@ -420,8 +444,12 @@ namespace Framework
 
         protected override void Dispose(bool disposing)
         {
-            SaveHomePartLayout();
-            SaveHomePartAndTab();
+            // Saved once, on the first Dispose from code, while the controls still stand.
+            if (disposing && !IsDisposed)
+            {
+                SaveHomePartLayout();
+                SaveHomePartAndTab();
+            }
 
             if (disposing && (components != null))
             {

@@ -504,8 +504,8 @@ namespace Framework
             // "en"; for any other language no call is made.
             if (Thread.CurrentThread.CurrentCulture.TwoLetterISOLanguageName == "en") SetLggName("English");
             AutoRun(Handle, i6AppInfoEntity.Product + i6AppInfoEntity.Series, s[0], 0, "");
-            // The navigator is created lazily here and in OpenMainForm, because frmFunction exists
-            // only after CreateNavigation has run.
+            // The navigator is created lazily here, in OpenMainForm and in Load, because frmFunction
+            // exists only after CreateNavigation has run.
             if(dockingManager==null)CreateNavigation();
             string itemid = s[1];
 
@@ -616,6 +616,9 @@ namespace Framework
             else
             {
                 _logger.Info("MainForm Load SearchFunction Start");
+                // Load runs inside the first Show, before OpenMainForm or OpenFuncForm creates the
+                // navigator.
+                if (dockingManager == null) CreateNavigation();
                 frmFunction.SearchFunction(i6AppInfoEntity.ItemID.Trim(), "ID");
             }
 

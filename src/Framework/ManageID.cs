@@ -25,8 +25,13 @@ namespace Framework
 				dr.Close();
 			
 				// The returned number is the value read before this increment, so the stored
-				// counter always holds the next free ID.
-				db.Execute("update ManageID set id=id+1 where tableName='" + safeName + "'");
+				// counter always holds the next free ID. The counter moves on only if it still holds
+				// the ID read; when another caller took that ID first, a new one is read.
+				if (db.Execute("update ManageID set id=id+1 where tableName='" + safeName + "' and id=" + id) == 0)
+				{
+					db.Close();
+					return GetNewID(TableName);
+				}
 				db.Close();
 				return tChar + id.PadLeft(id.Length+dif,'0');
 			}

@@ -14,9 +14,10 @@ namespace Framework
 		public static HybridDictionary ReadSNfromFile(string path,ref HybridDictionary badsn)
 		{
 			HybridDictionary hd=new HybridDictionary();
+			TextReader reader=null;
 			try
 			{
-				TextReader reader=new StreamReader(path);
+				reader=new StreamReader(path);
 				for(string line=reader.ReadLine();line!=null;line=reader.ReadLine())
 				{
 					if(!ValidateSN(line))
@@ -37,6 +38,7 @@ namespace Framework
 			}
 			catch
 			{
+				if(reader!=null) reader.Close();
 				// Any failure, including a missing file or an unreadable line, surfaces as this
 				// one exception.
 				throw new Exception("格式非法");
@@ -47,9 +49,8 @@ namespace Framework
 		public static bool ValidateSN(string sn)
 		{
 			if(sn=="") return false;
-			// The pattern is unanchored, so a longer string with 16 digits in a row also passes
-			// this test.
-			Regex reg=new Regex(@"\d{16}");
+			// Exactly 16 digits, 0 to 9, and nothing else.
+			Regex reg=new Regex(@"^[0-9]{16}$");
 			if(!reg.IsMatch(sn)) return false;
 			char[] ch1=sn.Substring(0,14).ToCharArray();
 			int[] n1=new int[14];

@@ -129,8 +129,8 @@ namespace Framework
 		}
 
 		/// <summary>
-		/// Returns Monday and Sunday dates per week in pairs; the array has 12 slots, so more than
-		/// 6 weeks overflows.
+		/// Returns Monday and Sunday dates per week in pairs; the array has at least 12 slots, and
+		/// more when the range spans more than 6 weeks.
 		/// </summary>
 		public static string[] GetWeekParameter(DateTime dt1,DateTime dt2)
 		{
@@ -138,7 +138,7 @@ namespace Framework
 
 			int weeknum=GetWeekNum(dt1,dt2);
 
-			string[] s=new string[12];
+			string[] s=new string[Math.Max(12,weeknum*2)];
 
 			DateTime x=dt1.AddDays(-w+1);
 

@@ -143,6 +143,8 @@ namespace WinUI.Tests
             Form notes = WaitForm("Notes");
             Assert.True(Ui(() => notes.Modal));
             Ui(() => notes.Close());
+            Search("2003");
+            Assert.True(WaitUntil(() => SelectedTab() == "Note tab"));
 
             Search("1005");
             Assert.True(SpinUntil(() => CalcRunning()));
@@ -230,6 +232,7 @@ namespace WinUI.Tests
                 Form form = new WinUIDemo.OrderForm();
                 form.Controls.Add(new DevExpress.XtraEditors.BaseEdit { Name = "edtPrice", EditValue = 12.5m });
                 form.Controls["txtCode"].Text = "A1";
+                form.Controls.Add(new Label { Text = "unnamed" });
                 Form copy = new WinUIDemo.OrderForm();
                 copy.Controls.Add(new DevExpress.XtraEditors.BaseEdit { Name = "edtPrice" });
                 BPM.SetControlsValue(copy, BPM.GetControlsValue(form));

@@ -17,6 +17,7 @@ namespace WinUI.Tests
             Assert.True(PPLogic.ValidateSN("1234567890123000"));
             Assert.False(PPLogic.ValidateSN("1234567890123192"));
             Assert.False(PPLogic.ValidateSN("12345"));
+            Assert.False(PPLogic.ValidateSN("1234567890123191x"));
             Assert.False(PPLogic.ValidateSN(""));
 
             string file = Path.GetTempFileName();
@@ -66,6 +67,9 @@ namespace WinUI.Tests
                 Assert.Equal("A00042", ManageID.GetNewID("T"));
                 Assert.Equal("A00043", ManageID.GetNewID("T"));
                 Assert.Equal("", ManageID.GetNewID("X"));
+                string[] ids = new string[200];
+                System.Threading.Tasks.Parallel.For(0, ids.Length, i => ids[i] = ManageID.GetNewID("T"));
+                Assert.Equal(ids.Length, new System.Collections.Generic.HashSet<string>(ids).Count);
 
                 Assert.True(PSILogic.InputInWeek("S1", 1, 2, new DateTime(2024, 1, 7)));
                 Assert.False(PSILogic.InputInWeek("S1", 1, 2, new DateTime(2024, 1, 8)));

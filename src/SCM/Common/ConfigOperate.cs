@@ -90,6 +90,8 @@ namespace SCM.Common
             int firstIndex = url.IndexOf("//") + 1;
             //找到第二个斜杠的位置
             int secondIndex = url.IndexOf("/", firstIndex + 1);
+            // Without a slash after the host the host runs to the end.
+            if (secondIndex < 0) secondIndex = url.Length;
             serverName = url.Substring(firstIndex + 1, secondIndex - firstIndex - 1);
     
             return serverName;
