@@ -48,8 +48,7 @@ namespace Syrevex.Shared.UI.WPF.Framework
                 // If created here, the MainWindow can be passed back to Application class and then the StartupUri can remain null
                 if (Application.Current.MainWindow == null)
                 {
-                    Window mainWindow = new MainWindow();
-                    return mainWindow;
+                    return new MainWindow();
                 }
                 else
                 {
