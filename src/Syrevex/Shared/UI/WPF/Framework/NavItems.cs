@@ -21,12 +21,12 @@ namespace Syrevex.Shared.UI.WPF.Framework
                     return child;
                 }
 
-                // Overwrites parentCollection on every call. It is only meaningful when NavI is
+                // Overwrites parentCollection on every call. It is only meaningful when foundItem is
                 // non-null, and the final assignment resets it.
-                NavItem NavI = child.Items.Find(itemTag, out parentCollection);
+                NavItem foundItem = child.Items.Find(itemTag, out parentCollection);
 
-                if (NavI != null)
-                    return NavI;
+                if (foundItem != null)
+                    return foundItem;
             }
 
             parentCollection = null;
