@@ -175,7 +175,7 @@ namespace Syrevex.Shared.UI.WPF.Framework
                             {
                                 break;
                             }
-                            _tabControl.Items.Remove((parent) as TabItem);
+                            _tabControl.Items.Remove(parent);
                             break;
                         }
                     }
