@@ -119,17 +119,17 @@ namespace Framework
 				if((Int32)m.WParam != 0)
 				{
 					byte msgPart = (byte)(Int32)(m.WParam);
-					if(tmpLength < tmp.Length)
+					if(messageLength < messageBytes.Length)
 					{
-						tmp[tmpLength] = msgPart;
-						tmpLength++;
+						messageBytes[messageLength] = msgPart;
+						messageLength++;
 					}
 					return;
 				}
 				this.logger = new Log4NetLoggerFactory().CreateLogger(this.GetType(),"Winform");
 				this.logger.Info("Get WebForm Message");
-				string messageInfo = Encoding.Default.GetString(tmp,0,tmpLength);
-				tmpLength = 0;
+				string messageInfo = Encoding.Default.GetString(messageBytes,0,messageLength);
+				messageLength = 0;
 				this.CreateEvnInfo(messageInfo);
 				this.logger.Info("Processed Web Form Message");
 			}
@@ -315,8 +315,8 @@ namespace Framework
 		#endregion 事件
 
 		#region 消息接受变量
-		private byte[] tmp = new byte[2000];
-		private int tmpLength = 0;
+		private byte[] messageBytes = new byte[2000];
+		private int messageLength = 0;
 		#endregion 消息接受变量
 	}
 }
