@@ -11,7 +11,7 @@ namespace AspNetPlatform.Framework.Parse
 		{
 		}
 
-		public string AnalyserFormula(string seperator,string id,string formula)
+		public string AnalyserFormula(string attributeName,string id,string formula)
 		{
 			int i;
 			string ret="";

@@ -15,26 +15,26 @@ namespace AspNetPlatform.Framework.Parse
 
 		public string FormulaRelease(System.Web.UI.Control control)
 		{
-			string formula, objID;
-			string formulaStartupScript = null;
+			string formulaAttribute, objID;
+			string formulaString = null;
 
 
 
 			// The cast throws for anything but a TextBox. FormulaCreator pairs this class only
 			// with TextBox.
 			TextBox objTextbox = (TextBox) control;
-			formula = ParseAttributes.Formula.ToString();
+			formulaAttribute = ParseAttributes.Formula.ToString();
 			objID = objTextbox.ClientID.ToString();
-			if ( objTextbox.Attributes[formula] != null )
+			if ( objTextbox.Attributes[formulaAttribute] != null )
 			{
-				formulaStartupScript = objTextbox.Attributes[formula].ToString();
+				formulaString = objTextbox.Attributes[formulaAttribute].ToString();
 			}
 			else
 			{
 				return null;
 			}
 			FormulaAnalyser analyser = new FormulaAnalyser();
-			string clientScript = analyser.AnalyserFormula(formula, objID, formulaStartupScript);
+			string clientScript = analyser.AnalyserFormula(formulaAttribute, objID, formulaString);
 			
 			return clientScript;
 		}
