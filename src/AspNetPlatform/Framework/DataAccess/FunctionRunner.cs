@@ -23,8 +23,8 @@ namespace AspNetPlatform.Framework.DataAccess
 		protected override void DoInException(Exception err)
 		{
 			IReadOption option=new ConfigAccess();
-			string ok=option.Read("NeedErrorConver");
-			if(ok!=null && ok.ToLower()=="true")
+			string needErrorConver=option.Read("NeedErrorConver");
+			if(needErrorConver!=null && needErrorConver.ToLower()=="true")
 			{
 				new ExceptionHandler(err,page);
 			}

@@ -57,7 +57,7 @@ namespace AspNetPlatform.Framework.Parse
 
 		public void Release(DataTable dataSource)
 		{
-			string message1=Message;
+			string messageText=Message;
 
 			switch(MessageSource)
 			{
@@ -67,7 +67,7 @@ namespace AspNetPlatform.Framework.Parse
 				{
 					if(dataSource.Rows.Count>0)
 					{
-						message1=dataSource.Rows[0][0].ToString();
+						messageText=dataSource.Rows[0][0].ToString();
 
 
 					}
@@ -75,11 +75,11 @@ namespace AspNetPlatform.Framework.Parse
 
 				break;
 			case MessageSourceType.FromUser :
-				message1=Message;
+				messageText=Message;
 				break;
 
 			}
-			string encodedMessage=message1==null?"":message1.Replace("\\","\\\\").Replace("'","\\'").Replace("\r","\\r").Replace("\n","\\n").Replace("</","<\\/");
+			string encodedMessage=messageText==null?"":messageText.Replace("\\","\\\\").Replace("'","\\'").Replace("\r","\\r").Replace("\n","\\n").Replace("</","<\\/");
 			string str="<script langage='javascript'>alert('"+encodedMessage+"')</script>";
 			ReleasePage.RegisterStartupScript("ReleaseMessageScript",str);
 
