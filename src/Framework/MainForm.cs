@@ -487,27 +487,27 @@ namespace Framework
             this.Show();
             this.ShowInTaskbar = true;
 
-            string[] s = commandParm.Split(':');
-            if (s.Length<2)
+            string[] commandParts = commandParm.Split(':');
+            if (commandParts.Length<2)
             {
 
                 MessageBoxService.Show("Command Parameter Erroer! Current command parameter:" + commandParm);
                 return;
             }
-            string i6p = s[0];
+            string productID = commandParts[0];
             string sRef = null;
-            if (s.Length >= 3) 
+            if (commandParts.Length >= 3) 
             {
-                sRef = s[2];
+                sRef = commandParts[2];
             }
             // The native side is told to use English only when the thread culture's language is
             // "en"; for any other language no call is made.
             if (Thread.CurrentThread.CurrentCulture.TwoLetterISOLanguageName == "en") SetLggName("English");
-            AutoRun(Handle, i6AppInfoEntity.Product + i6AppInfoEntity.Series, s[0], 0, "");
+            AutoRun(Handle, i6AppInfoEntity.Product + i6AppInfoEntity.Series, commandParts[0], 0, "");
             // The navigator is created lazily here, in OpenMainForm and in Load, because frmFunction
             // exists only after CreateNavigation has run.
             if(dockingManager==null)CreateNavigation();
-            string itemid = s[1];
+            string itemid = commandParts[1];
 
             frmFunction.SearchFunction(itemid, "ID");
             _logger.Info(itemid);
@@ -687,7 +687,7 @@ namespace Framework
 
             FormDesignLoaderServiceGeneric formdesignloader = new FormDesignLoaderServiceGeneric();
 
-            EventHandlerRegistrationService harhdlerRegService = new EventHandlerRegistrationService();
+            EventHandlerRegistrationService handlerRegService = new EventHandlerRegistrationService();
 
             IManagerRightService managerRightService = new ManagerRightService();
 
@@ -724,7 +724,7 @@ namespace Framework
             ServiceManager.AddService(typeof(IndividualApplicationManager), new IndividualRegister());
 
             ServiceManager.AddService(typeof(IFormDesignLoaderServiceGeneric), formdesignloader);
-            ServiceManager.AddService(typeof(IEventHandlerRegistrationService), harhdlerRegService);
+            ServiceManager.AddService(typeof(IEventHandlerRegistrationService), handlerRegService);
             ServiceManager.AddService(typeof(IManagerRightService), managerRightService);
 
             ServiceManager.AddService(typeof(NG.Windows.Manager.IStatusStripService), winformStatusService);
@@ -772,10 +772,10 @@ namespace Framework
         {
             // Product plus series, trimmed and lower-cased, chooses the title and icon; any value
             // not listed falls back to the i6 defaults.
-            string temp;
-            temp = i6AppInfoEntity.Product + i6AppInfoEntity.Series;
+            string productSeries;
+            productSeries = i6AppInfoEntity.Product + i6AppInfoEntity.Series;
 
-            switch (temp.Trim().ToLower())
+            switch (productSeries.Trim().ToLower())
             {
                 case "w3":
                     this.Text = Properties.Resources.MainFormW3Text;
@@ -861,14 +861,14 @@ namespace Framework
         private void frm_FormClosed(object sender, FormClosedEventArgs e)
         {
             RemoveTab();
-            System.Diagnostics.Process[] p = System.Diagnostics.Process.GetProcessesByName("BPM");
-            int x = 0;
+            System.Diagnostics.Process[] processes = System.Diagnostics.Process.GetProcessesByName("BPM");
+            int bpmCount = 0;
 
-            for (int i = 0; i < p.Length; i++)
+            for (int i = 0; i < processes.Length; i++)
             {
-                if (p[i].ProcessName == "BPM") x = x + 1;
+                if (processes[i].ProcessName == "BPM") bpmCount = bpmCount + 1;
 
-                if (x == 2)
+                if (bpmCount == 2)
                 {
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
                     break;
@@ -903,9 +903,9 @@ namespace Framework
 
         private void m_f1_Click(object sender, EventArgs e)
         {
-            System.Windows.Forms.PrintDialog p = new System.Windows.Forms.PrintDialog();
+            System.Windows.Forms.PrintDialog printDialog = new System.Windows.Forms.PrintDialog();
 
-            p.ShowDialog();
+            printDialog.ShowDialog();
         }
 
         /// <summary>
