@@ -93,17 +93,17 @@ namespace Framework
             string dllname = node.Attributes["dllname"].Value;
             string classname = node.Attributes["classname"].Value;
 
-            string[] treeValue = classname.Split(',');
+            string[] classNameParts = classname.Split(',');
 
-            string className = treeValue[0];
+            string className = classNameParts[0];
             Form oForm = null;
             object[] args = null;
-            if (treeValue.Length > 1)
+            if (classNameParts.Length > 1)
             {
-                args = new object[treeValue.Length - 1];
-                for (int j = 0; j < treeValue.Length - 1; j++)
+                args = new object[classNameParts.Length - 1];
+                for (int j = 0; j < classNameParts.Length - 1; j++)
                 {
-                    args[j] = treeValue[j + 1];
+                    args[j] = classNameParts[j + 1];
                 }
             }
 
@@ -113,12 +113,12 @@ namespace Framework
             try { assembly = Assembly.Load(dllname); } catch (FileNotFoundException) { }
             if (assembly == null)
             {
-                string path1 = Path.Combine(Application.StartupPath, dllname + ".dll");
-                try { assembly = Assembly.LoadFrom(path1); } catch (FileNotFoundException) { }
+                string dllPath = Path.Combine(Application.StartupPath, dllname + ".dll");
+                try { assembly = Assembly.LoadFrom(dllPath); } catch (FileNotFoundException) { }
                 if (assembly == null)
                 {
                     dockManager.RemovePanel(dockPanel);
-                    BPM.ShowError(path1 + " 装入失败");
+                    BPM.ShowError(dllPath + " 装入失败");
                     return;
                 }
             }
@@ -158,17 +158,17 @@ namespace Framework
             string dllname = node.Attributes["dllname"].Value;
             string classname = node.Attributes["classname"].Value;
 
-            string[] treeValue = classname.Split(',');
+            string[] classNameParts = classname.Split(',');
 
-            string className = treeValue[0];
+            string className = classNameParts[0];
             object[] args = null;
             Form oForm = null;
-            if (treeValue.Length > 1)
+            if (classNameParts.Length > 1)
             {
-                args = new object[treeValue.Length - 1];
-                for (int j = 0; j < treeValue.Length - 1; j++)
+                args = new object[classNameParts.Length - 1];
+                for (int j = 0; j < classNameParts.Length - 1; j++)
                 {
-                    args[j] = treeValue[j + 1];
+                    args[j] = classNameParts[j + 1];
                 }
             }
 
@@ -176,12 +176,12 @@ namespace Framework
             try { assembly = Assembly.Load(dllname); } catch (FileNotFoundException) { }
             if (assembly == null)
             {
-                string path1 = Path.Combine(Application.StartupPath, dllname + ".dll");
-                try { assembly = Assembly.LoadFrom(path1); } catch (FileNotFoundException) { }
+                string dllPath = Path.Combine(Application.StartupPath, dllname + ".dll");
+                try { assembly = Assembly.LoadFrom(dllPath); } catch (FileNotFoundException) { }
                 if (assembly == null)
                 {
                     tabControl.TabPages.Remove(tp);
-                    BPM.ShowError(path1 + " 装入失败");
+                    BPM.ShowError(dllPath + " 装入失败");
                     return;
                 }
             }
@@ -272,18 +272,18 @@ namespace Framework
                 XmlNode node = allPartNodes[partName];
 
                 string dllname = node.Attributes["dllname"].Value;
-                string classname1 = node.Attributes["classname"].Value;
+                string classname = node.Attributes["classname"].Value;
 
-                string[] treeValue = classname1.Split(',');
+                string[] classNameParts = classname.Split(',');
 
-                className = treeValue[0];
+                className = classNameParts[0];
 
-                if (treeValue.Length > 1)
+                if (classNameParts.Length > 1)
                 {
-                    args = new object[treeValue.Length - 1];
-                    for (int j = 0; j < treeValue.Length - 1; j++)
+                    args = new object[classNameParts.Length - 1];
+                    for (int j = 0; j < classNameParts.Length - 1; j++)
                     {
-                        args[j] = treeValue[j + 1];
+                        args[j] = classNameParts[j + 1];
                     }
                 }
 
@@ -291,11 +291,11 @@ namespace Framework
                 try { assembly = Assembly.Load(dllname); } catch (FileNotFoundException) { }
                 if (assembly == null)
                 {
-                    string path1 = Path.Combine(Application.StartupPath, dllname + ".dll");
-                    try { assembly = Assembly.LoadFrom(path1); } catch (FileNotFoundException) { }
+                    string dllPath = Path.Combine(Application.StartupPath, dllname + ".dll");
+                    try { assembly = Assembly.LoadFrom(dllPath); } catch (FileNotFoundException) { }
                     if (assembly == null)
                     {
-                        BPM.ShowError(path1 + " 装入失败");
+                        BPM.ShowError(dllPath + " 装入失败");
                         return;
                     }
                 }
@@ -331,16 +331,16 @@ namespace Framework
                 string dllname = node.Attributes["dllname"].Value;
                 string classname = node.Attributes["classname"].Value;
 
-                string[] treeValue = classname.Split(',');
+                string[] classNameParts = classname.Split(',');
 
-                className = treeValue[0];
+                className = classNameParts[0];
 
-                if (treeValue.Length > 1)
+                if (classNameParts.Length > 1)
                 {
-                    args = new object[treeValue.Length - 1];
-                    for (int j = 0; j < treeValue.Length - 1; j++)
+                    args = new object[classNameParts.Length - 1];
+                    for (int j = 0; j < classNameParts.Length - 1; j++)
                     {
-                        args[j] = treeValue[j + 1];
+                        args[j] = classNameParts[j + 1];
                     }
                 }
 
@@ -348,11 +348,11 @@ namespace Framework
                 try { assembly = Assembly.Load(dllname); } catch (FileNotFoundException) { }
                 if (assembly == null)
                 {
-                    string path1 = Path.Combine(Application.StartupPath, dllname + ".dll");
-                    try { assembly = Assembly.LoadFrom(path1); } catch (FileNotFoundException) { }
+                    string dllPath = Path.Combine(Application.StartupPath, dllname + ".dll");
+                    try { assembly = Assembly.LoadFrom(dllPath); } catch (FileNotFoundException) { }
                     if (assembly == null)
                     {
-                        BPM.ShowError(path1 + " 装入失败");
+                        BPM.ShowError(dllPath + " 装入失败");
                         return;
                     }
                 }
