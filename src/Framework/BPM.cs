@@ -180,13 +180,13 @@ namespace Framework
 
                 // Load throws when the name cannot be resolved; the file in the start-up folder is
                 // then tried.
-                Assembly assemblyType = null;
-                try { assemblyType = Assembly.Load(dllName); } catch (System.IO.FileNotFoundException) { }
-				if (assemblyType == null)
+                Assembly assembly = null;
+                try { assembly = Assembly.Load(dllName); } catch (System.IO.FileNotFoundException) { }
+				if (assembly == null)
 				{
 					string fileName = System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, dllName + ".dll");
-					assemblyType = Assembly.LoadFrom(fileName);
-					if (assemblyType == null)
+					assembly = Assembly.LoadFrom(fileName);
+					if (assembly == null)
 					{
 						ShowError(fileName+" 装入失败");
 						return null;
@@ -196,12 +196,12 @@ namespace Framework
                 { 
                     // This uses the parameterless constructor, and the class name must match
                     // exactly.
-                    form = assemblyType.CreateInstance(className) as Form;
+                    form = assembly.CreateInstance(className) as Form;
                 }
                 else
                 {
                     // In this branch the class name is matched without regard to case.
-                    form = assemblyType.CreateInstance(className, true, BindingFlags.Default, null, pars, null, null) as Form;
+                    form = assembly.CreateInstance(className, true, BindingFlags.Default, null, pars, null, null) as Form;
                 }
 				
 				// The result is also null when the type exists but is not a Form.
