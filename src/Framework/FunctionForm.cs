@@ -884,12 +884,12 @@ namespace Framework
             if (serverName != "")
             {
                 serverName = serverName.Substring(7);
-                string[] test = serverName.Split('/');
-                serverName = "http://" + test[0];
+                string[] urlParts = serverName.Split('/');
+                serverName = "http://" + urlParts[0];
 
-                for (int i = 1; i < test.Length - 1; i++)
+                for (int i = 1; i < urlParts.Length - 1; i++)
                 {
-                    serverName = serverName + "/" + test[i];
+                    serverName = serverName + "/" + urlParts[i];
                 }
             }
 
