@@ -1006,9 +1006,7 @@ namespace Framework
             // Single quotes are doubled so that the ID stays one literal in the filter: O'K
             // becomes ID='O''K'. If no row matches, rows[0] throws.
             DataRow[] rows = table.Select("ID='" + (itemID ?? string.Empty).Replace("'", "''") + "'");
-            string sstr = rows[0]["str"].ToString();//获取节点值
-
-            return sstr;
+            return rows[0]["str"].ToString();//获取节点值
         }
 
         private void LoadLogo()
